@@ -1,21 +1,21 @@
 using Autofac;
-using PH.Common;
-using PH.Common.Helper_Classes.Validators;
-using PH.Common.Integration;
-using PH.Common.Integration.Dispense;
-using PH.Common.Integration.DAA;
-using PH.Common.Interfaces;
-using PH.Common.IoC;
-using PH.Common.Models.Validators;
-using PH.Common.SharedUI;
-using PH.Common.SharedUI.HelperClasses.Dispense;
-using PH.Domain.EF;
-using PH.Dispense.Corum;
-using PH.Dispense.FredClassic;
-using PH.Dispense.FredNext;
-using PH.Dispense.MinfoLegacy;
-using PH.Dispense.Posworks;
-using PH.Dispense.ZDispense;
+using MELSAVEL.Common;
+using MELSAVEL.Common.Helper_Classes.Validators;
+using MELSAVEL.Common.Integration;
+using MELSAVEL.Common.Integration.Dispense;
+using MELSAVEL.Common.Integration.DAA;
+using MELSAVEL.Common.Interfaces;
+using MELSAVEL.Common.IoC;
+using MELSAVEL.Common.Models.Validators;
+using MELSAVEL.Common.SharedUI;
+using MELSAVEL.Common.SharedUI.HelperClasses.Dispense;
+using MELSAVEL.Domain.EF;
+using MELSAVEL.Dispense.Corum;
+using MELSAVEL.Dispense.FredClassic;
+using MELSAVEL.Dispense.FredNext;
+using MELSAVEL.Dispense.MinfoLegacy;
+using MELSAVEL.Dispense.Posworks;
+using MELSAVEL.Dispense.ZDispense;
 using MELSAVEL.Suite.Services.Settings;
 using Mehdime.Entity;
 using Notification.Wpf;
@@ -49,7 +49,7 @@ namespace MELSAVEL.Suite.HelperClasses
             // These initializers run after the local registrations; under Autofac's
             // last-registration-wins rule, any service they also register replaces the one above.
             Webbit.AutofacInitializer.Initialize(builder);
-            PH.Common.SharedUI.AutofacInitializer.Initialize(builder);
+            MELSAVEL.Common.SharedUI.AutofacInitializer.Initialize(builder);
         }
 
         /// <summary>

@@ -1,14 +1,14 @@
-using PH.Common.Integration.DAA;
-using PH.Common.SharedUI;
+using MELSAVEL.Common.Integration.DAA;
+using MELSAVEL.Common.SharedUI;
 using MELSAVEL.Suite.Services;
 using System;
 using System.Windows;
-using PH.Common.SharedUI.HelperClasses;
-using PH.Common;
-using PH.Common.Helper_Classes;
-using PH.Common.ServiceHelpers;
-using PH.Common.ServiceHelpers.Logging;
-using PH.Common.SharedUI.ViewModels;
+using MELSAVEL.Common.SharedUI.HelperClasses;
+using MELSAVEL.Common;
+using MELSAVEL.Common.Helper_Classes;
+using MELSAVEL.Common.ServiceHelpers;
+using MELSAVEL.Common.ServiceHelpers.Logging;
+using MELSAVEL.Common.SharedUI.ViewModels;
 using static MELSAVEL.Suite.Services.AppInitiatorService;
 
 namespace MELSAVEL.Suite.HelperClasses
@@ -35,7 +35,7 @@ namespace MELSAVEL.Suite.HelperClasses
                     PHSubWindows.PHWindow.viewModel.SetApplicationTiles(appTileViewModels);
                 }
 
-                PH.Common.SharedUI.NotificationManagerServices.Notifier.SuccessPH("Refresh complete");
+                MELSAVEL.Common.SharedUI.NotificationManagerServices.Notifier.SuccessPH("Refresh complete");
             }
             catch (Exception ex)
             {

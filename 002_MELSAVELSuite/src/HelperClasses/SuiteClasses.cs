@@ -1,11 +1,11 @@
-using PH.Common;
-using PH.Common.APICalls;
-using PH.Common.Integration.Dispense;
-using PH.Common.ServiceHelpers.Logging;
-using PH.Common.Model;
-using PH.Common.Models;
-using PH.Common.Settings;
-using PH.Common.SharedUI.Services;
+using MELSAVEL.Common;
+using MELSAVEL.Common.APICalls;
+using MELSAVEL.Common.Integration.Dispense;
+using MELSAVEL.Common.ServiceHelpers.Logging;
+using MELSAVEL.Common.Model;
+using MELSAVEL.Common.Models;
+using MELSAVEL.Common.Settings;
+using MELSAVEL.Common.SharedUI.Services;
 using RestSharp;
 using System;
 using System.Linq;
@@ -47,7 +47,7 @@ namespace MELSAVEL.Suite.HelperClasses
             model.ScreenHeight = SystemParameters.PrimaryScreenHeight;
             model.ScreenWidth = SystemParameters.PrimaryScreenWidth;
 
-            var y = ApiService.Select<AppResponse>(Method.Post, PH.Common.APICalls.License.Update, "", model);
+            var y = ApiService.Select<AppResponse>(Method.Post, MELSAVEL.Common.APICalls.License.Update, "", model);
 
             // Any status other than Success is read as having no terminals left, including a
             // failed call.

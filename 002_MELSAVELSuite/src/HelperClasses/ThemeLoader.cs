@@ -1,5 +1,5 @@
-using PH.Common.Interfaces;
-using PH.Common.Settings;
+using MELSAVEL.Common.Interfaces;
+using MELSAVEL.Common.Settings;
 using System;
 using System.Windows;
 

@@ -1,14 +1,14 @@
-using PH.Common;
-using PH.Common.APICalls;
-using PH.Common.IoC;
-using PH.Common.Integration.Dispense;
-using PH.Common.Models;
-using PH.Common.Services;
-using PH.Common.Settings;
-using PH.Common.SharedUI;
-using PH.Common.SharedUI.Services;
-using PH.Common.SharedUI.Views.Logging;
-using PH.Common.SharedUI.ViewModels.Logging;
+using MELSAVEL.Common;
+using MELSAVEL.Common.APICalls;
+using MELSAVEL.Common.IoC;
+using MELSAVEL.Common.Integration.Dispense;
+using MELSAVEL.Common.Models;
+using MELSAVEL.Common.Services;
+using MELSAVEL.Common.Settings;
+using MELSAVEL.Common.SharedUI;
+using MELSAVEL.Common.SharedUI.Services;
+using MELSAVEL.Common.SharedUI.Views.Logging;
+using MELSAVEL.Common.SharedUI.ViewModels.Logging;
 using MELSAVEL.Suite.Logging;
 using Notification.Wpf;
 using RestSharp;
@@ -18,13 +18,13 @@ using System.Linq;
 using System.Net.NetworkInformation;
 using System.Windows;
 using System.Windows.Forms;
-using AppContext = PH.Common.AppContext;
+using AppContext = MELSAVEL.Common.AppContext;
 using Application = System.Windows.Application;
 using Environment = System.Environment;
 using MessageBox = System.Windows.MessageBox;
-using PH.Common.ServiceHelpers.Logging;
+using MELSAVEL.Common.ServiceHelpers.Logging;
 using MELSAVEL.Suite.Views.SpeedScan;
-using PH.Common.Models.Integration;
+using MELSAVEL.Common.Models.Integration;
 using MELSAVEL.Suite.Properties;
 
 namespace MELSAVEL.Suite.HelperClasses
@@ -70,7 +70,7 @@ namespace MELSAVEL.Suite.HelperClasses
         }
         private static System.Drawing.Icon GetAppIcon()
         {
-            System.Drawing.Icon logo128 = Resources.PharmacyHalo_Yellow;
+            System.Drawing.Icon logo128 = Resources.CylaNex_Yellow;
             if (logo128 != null)
             {
                 return logo128;
@@ -175,7 +175,7 @@ namespace MELSAVEL.Suite.HelperClasses
             catch (Exception ex)
             {
                 AppLogger.Error($"Error occurred whilst opening the window: {ex.Message}");
-                PH.Common.SharedUI.NotificationManagerServices.Notifier.ErrorPH("Error occurred whilst opening the window. Please contact support!");
+                MELSAVEL.Common.SharedUI.NotificationManagerServices.Notifier.ErrorPH("Error occurred whilst opening the window. Please contact support!");
             }
         }
 
@@ -261,7 +261,7 @@ namespace MELSAVEL.Suite.HelperClasses
                 // The window is hidden rather than closed, so RestoreWindow can show it again.
                 window.Hide();
                 System.Windows.Application.Current.Dispatcher.Invoke(() =>
-                    PH.Common.SharedUI.NotificationManagerServices.Notifier.Info("Minimised to System Tray")
+                    MELSAVEL.Common.SharedUI.NotificationManagerServices.Notifier.Info("Minimised to System Tray")
                 );
             }
         }

@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.Wpf;
-using PH.Common.ServiceHelpers.Logging;
+using MELSAVEL.Common.ServiceHelpers.Logging;
 
 namespace MELSAVEL.Suite.HelperClasses
 {

@@ -288,7 +288,7 @@ namespace MELSAVEL.Suite.ViewModels
 
         public static void OpenErrorLogFile()
         {
-            SystemLogging.OpenCylaNexDirectory();
+            SystemLogging.OpenPharmacyHaloDirectory();
         }
 
         private void CustomerUtilitiesSearch()
@@ -323,7 +323,7 @@ namespace MELSAVEL.Suite.ViewModels
                 {
                     // This cast assumes the Webbit window's DataContext is the dashboard view
                     // model. Any other type throws, and the catch below reports it.
-                    var WebbitVM = (DashboardViewModel)PHSubWindows.WebbitWindow.DataContext;
+                    var WebbitVM = (Webbit.ViewModels.Dashboard.DashboardViewModel)PHSubWindows.WebbitWindow.DataContext;
                     WebbitVM.RefreshWebbitSettings();
                     WebbitVM.RefreshDAANotification();
                 }

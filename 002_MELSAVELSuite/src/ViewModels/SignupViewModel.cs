@@ -1,20 +1,19 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Newtonsoft.Json;
-using PH.Common;
-using PH.Common.Algorithms;
-using PH.Common.Models;
-using PH.Common.Models.PHAPI;
-using PH.Common.Models.Requests;
-using PH.Common.Services;
-using PH.Common.Settings;
-using PH.Common.SharedUI;
-using PH.Common.SharedUI.Classes;
-using PH.Common.SharedUI.HelperClasses;
-using PH.Common.SharedUI.NotificationManagerServices;
-using PH.Common.SharedUI.ViewModels;
-using PH.Common.Utility.MedicationCategory;
-using PH.Common.ViewModels.Base;
+using MELSAVEL.Common;
+using MELSAVEL.Common.Algorithms;
+using MELSAVEL.Common.Models;
+using MELSAVEL.Common.Models.PHAPI;
+using MELSAVEL.Common.Models.Requests;
+using MELSAVEL.Common.Services;
+using MELSAVEL.Common.Settings;
+using MELSAVEL.Common.SharedUI;
+using MELSAVEL.Common.SharedUI.Classes;
+using MELSAVEL.Common.SharedUI.HelperClasses;
+using MELSAVEL.Common.SharedUI.NotificationManagerServices;
+using MELSAVEL.Common.SharedUI.ViewModels;
+using MELSAVEL.Common.ViewModels.Base;
 using RestSharp;
 using System;
 using System.Collections.Generic;
@@ -102,7 +101,7 @@ namespace MELSAVEL.Suite.ViewModels
         {
             if (!CheckRequiredFields()) return;
 
-            chemist.stripeCusID = HelperClasses.stripe.createStripeCus(chemist);
+            chemist.stripeCusID = MELSAVEL.Common.SharedUI.HelperClasses.stripe.createStripeCus(chemist);
 
             if (!string.IsNullOrEmpty(chemist.stripeCusID))
             {

@@ -1,10 +1,10 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using PH.Common.Models;
-using PH.Common.SharedUI.Classes;
+using MELSAVEL.Common.Models;
+using MELSAVEL.Common.SharedUI.Classes;
 using System.Windows;
 using System.Windows.Input;
-using PH.Common.ViewModels.Base;
+using MELSAVEL.Common.ViewModels.Base;
 
 namespace MELSAVEL.Suite.ViewModels
 {

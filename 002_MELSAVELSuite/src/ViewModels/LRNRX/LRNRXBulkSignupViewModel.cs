@@ -1,14 +1,14 @@
 using CommunityToolkit.Mvvm.Input;
-using PH.Common;
-using PH.Common.APICalls;
-using PH.Common.Models;
-using PH.Common.ServiceHelpers.Logging;
-using PH.Common.Services;
-using PH.Common.SharedUI;
-using PH.Common.SharedUI.Classes;
-using PH.Common.SharedUI.Services;
-using PH.Common.SharedUI.ViewModels;
-using PH.Common.ViewModels.Base;
+using MELSAVEL.Common;
+using MELSAVEL.Common.APICalls;
+using MELSAVEL.Common.Models;
+using MELSAVEL.Common.ServiceHelpers.Logging;
+using MELSAVEL.Common.Services;
+using MELSAVEL.Common.SharedUI;
+using MELSAVEL.Common.SharedUI.Classes;
+using MELSAVEL.Common.SharedUI.Services;
+using MELSAVEL.Common.SharedUI.ViewModels;
+using MELSAVEL.Common.ViewModels.Base;
 using Quda.HelperClasses.VMUtilities;
 using RestSharp;
 using System;
@@ -79,7 +79,7 @@ namespace MELSAVEL.Suite.ViewModels.LRNRX
 
                 // The details dialog is modal and owned by this window; the list is reloaded after
                 // it closes so phone edits show up.
-                var win = new PH.Common.SharedUI.frmUser(staff.staffID) { Owner = _currentWindow };
+                var win = new MELSAVEL.Common.SharedUI.frmUser(staff.staffID) { Owner = _currentWindow };
                 win.ShowDialog();
                 
                 // Refresh after the details window is closed

@@ -26,7 +26,7 @@ namespace MELSAVEL.Suite.ViewModels.LRNRX
             Title = itemDefinition?.Title ?? $"Item {itemProgress.LRNRXID}";
             // Any type other than Lesson is shown as "Quiz", including values added to the enum
             // later.
-            TypeDisplay = itemProgress.Type == Common.Enums.LRNRX.ModuleItemType.Lesson ? "Lesson" : "Quiz";
+            TypeDisplay = itemProgress.Type == MELSAVEL.Common.Enums.LRNRX.ModuleItemType.Lesson ? "Lesson" : "Quiz";
             ProgressDisplay = $"{itemProgress.Progress}%";
 
             // Exactly 100 counts as complete; progress is compared as a double, so 99.9 still

@@ -1,5 +1,5 @@
 using System;
-using PH.Common.ViewModels.Base;
+using MELSAVEL.Common.ViewModels.Base;
 using MELSAVEL.Suite.Models.MultiStore;
 
 namespace MELSAVEL.Suite.ViewModels.MultiStore

@@ -98,7 +98,7 @@ namespace MELSAVEL.Suite.ViewModels.Settings
 
         private void TerminalSettings()
         {
-            frmTerminalSettings myTerminalSettings = new frmTerminalSettings(false, Common.Enums.DocLink_Enums.TerminalSettingsTab.None)
+            frmTerminalSettings myTerminalSettings = new frmTerminalSettings(false, MELSAVEL.Common.Enums.DocLink_Enums.TerminalSettingsTab.None)
             {
                 Owner = CurrentWindow
             };

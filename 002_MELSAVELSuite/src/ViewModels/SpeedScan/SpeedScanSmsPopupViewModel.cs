@@ -1,17 +1,16 @@
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Extensions.Logging;
-using PH.Common;
-using PH.Common.APICalls;
-using PH.Common.Models;
-using PH.Common.Settings;
-using PH.Common.SharedUI;
-using PH.Common.SharedUI.Classes;
-using PH.Common.SharedUI.HelperClasses.Dispense;
-using PH.Common.SharedUI.Models;
-using PH.Common.SharedUI.NotificationManagerServices;
-using PH.Common.SharedUI.Services;
-using PH.Common.Utility;
-using PH.Common.ViewModels.Base;
+using MELSAVEL.Common;
+using MELSAVEL.Common.APICalls;
+using MELSAVEL.Common.Models;
+using MELSAVEL.Common.Settings;
+using MELSAVEL.Common.SharedUI;
+using MELSAVEL.Common.SharedUI.Classes;
+using MELSAVEL.Common.SharedUI.HelperClasses.Dispense;
+using MELSAVEL.Common.SharedUI.Models;
+using MELSAVEL.Common.SharedUI.NotificationManagerServices;
+using MELSAVEL.Common.SharedUI.Services;
+using MELSAVEL.Common.ViewModels.Base;
 using Quda;
 using Quda.ViewModels;
 using RestSharp;
@@ -102,7 +101,7 @@ namespace MELSAVEL.Suite.ViewModels.SpeedScan
             else
             {
                 NotificationManagerServices.Notifier.Info("Script matched with existing order - now opening");
-                var newwindow = Quda.HelperClasses.GetMasterWindow();
+                var newwindow = Quda.HelperClasses.WindowHelper.GetMasterWindow();
                 newwindow.DataContext = new Quda.ViewModels.OrderMasterViewModel(newwindow, scriptString);
                 newwindow.ShowDialog();
             }
@@ -147,7 +146,7 @@ namespace MELSAVEL.Suite.ViewModels.SpeedScan
                 PaymentDescription = $"Charge for Medication - {scriptData.itemName} - {DateTime.Today:dd/MM/yy}",
                 InternalReference = $"{scriptData.firstName} {scriptData.lastName} - Script No. {scriptData.scriptNumber} {DateTime.Today:dd/MM/yy}",
                 Customer = customer,
-                AppName = Common.Enums.AppNames.HaloPay
+                AppName = MELSAVEL.Common.Enums.AppNames.HaloPay
             };
 
             var newwindow = new HaloPay.NewRequest();

@@ -1,17 +1,17 @@
 using CommunityToolkit.Mvvm.Input;
-using PH.Common.Enums;
-using PH.Common.Function.EmailHelper;
-using PH.Common.Models;
-using PH.Common.Models.PHAPI;
-using PH.Common.Models.Requests;
-using PH.Common.Models.Validators;
-using PH.Common.ServiceHelpers.Logging;
-using PH.Common.SharedUI.HelperClasses;
-using PH.Common.SharedUI.Models.Reputation;
-using PH.Common.SharedUI.NotificationManagerServices;
-using PH.Common.SharedUI.Services;
-using PH.Common.ViewModels.Base;
-using PH.IOC.Autofac;
+using MELSAVEL.Common.Enums;
+using MELSAVEL.Common.Function.EmailHelper;
+using MELSAVEL.Common.Models;
+using MELSAVEL.Common.Models.PHAPI;
+using MELSAVEL.Common.Models.Requests;
+using MELSAVEL.Common.Models.Validators;
+using MELSAVEL.Common.ServiceHelpers.Logging;
+using MELSAVEL.Common.SharedUI.HelperClasses;
+using MELSAVEL.Common.SharedUI.Models.Reputation;
+using MELSAVEL.Common.SharedUI.NotificationManagerServices;
+using MELSAVEL.Common.SharedUI.Services;
+using MELSAVEL.Common.ViewModels.Base;
+using MELSAVEL.IOC.Autofac;
 using RestSharp;
 using System;
 using System.Linq;
@@ -187,7 +187,7 @@ namespace MELSAVEL.Suite.ViewModels.Subscriptions
         public void ValidateMobile()
         {
             if (!string.IsNullOrWhiteSpace(StaffPhone))
-                IsMobileValid = PH.Common.SharedUI.HelperClasses.VMUtilities.PhoneNumberValidation.IsValidMobileNumber(StaffPhone);
+                IsMobileValid = MELSAVEL.Common.SharedUI.HelperClasses.VMUtilities.PhoneNumberValidation.IsValidMobileNumber(StaffPhone);
             else
                 IsMobileValid = true;
         }

@@ -1,0 +1,8 @@
+// Names the first-commit files reach only through these aliases.
+global using SharedUI = MELSAVEL.Common.SharedUI;
+global using NotificationManagerServices = MELSAVEL.Common.SharedUI.NotificationManagerServices;
+global using APICalls = MELSAVEL.Common.APICalls;
+global using DocLink_Enums = MELSAVEL.Common.Enums.DocLink_Enums;
+global using IDispenseSettingsService = MELSAVEL.Common.Services.Settings.IDispenseSettingsService;
+global using HaloPayProvider = MELSAVEL.Common.Enums.PaymentProvider;
+global using Utility = MELSAVEL.Common.Utility;

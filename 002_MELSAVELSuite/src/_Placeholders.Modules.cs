@@ -1,0 +1,210 @@
+// PLACEHOLDERS (compile map, bodies throw): each type is replaced by its real file and removed from here.
+using System;
+using System.Collections.Generic;
+using System.Security;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace MELSAVEL.Common.SharedUI.ViewModels.ChemLink
+{
+    public class ChemLinkChatViewModel { public ChemLinkChatViewModel() { } public void Initialise() { throw null; } }
+}
+
+namespace MELSAVEL.Common.SharedUI.Views.ChemLink
+{
+    public class ChemLinkDashboard : UserControl { public ChemLinkDashboard() { } }
+}
+
+namespace Quda
+{
+    public class QudaDashboard : UserControl { public QudaDashboard() { } }
+    public class QudaDashboard_LowRes : UserControl { public QudaDashboard_LowRes() { } }
+    public class frmSpeedScan : Window { public frmSpeedScan(MELSAVEL.Common.Models.ScriptData scriptData) { } }
+    public class frmSpeedScanSMS : Window { public frmSpeedScanSMS(MELSAVEL.Common.Models.ScriptData scriptData) { } }
+}
+
+namespace Quda.Models
+{
+public class Order { }
+}
+
+namespace Quda.ViewModels
+{
+    public class DashboardViewModel
+    {
+        public event EventHandler<MELSAVEL.Common.Enums.LoadingProcess> LoadingStepChanged;
+        public void Initialise() { throw null; }
+        public void Dispose() { throw null; }
+        public void checkSpeedScanVis() { throw null; }
+    }
+    public class OrderMasterViewModel { public OrderMasterViewModel(Window window, string scriptNumber) { } }
+}
+
+namespace Quda.HelperClasses
+{
+    public static class WindowHelper { public static Window GetMasterWindow() { throw null; } }   // (!) see conflict note
+}
+
+namespace Quda.HelperClasses.VMUtilities
+{
+    public class SelectionHelper<T>
+    {
+        public void SelectAllOrNone(IList<T> items, bool state, Action<T, bool> setSelected) { throw null; }
+        public void HandleClick(IList<T> items, T clicked, bool isShiftHeld, Func<T, bool> isSelected, Action<T, bool> setSelected) { throw null; }
+    }
+}
+
+namespace Quda.Properties
+{
+internal static class _NamespaceAnchor { }
+}
+
+namespace DocLink
+{
+    public class Dashboard : UserControl { public Dashboard() { } }
+    public class DashboardViewModel
+    {
+        public event EventHandler<MELSAVEL.Common.Enums.LoadingProcess> LoadingStepChanged;
+        public void InitialiseApp() { throw null; }
+        public void Dispose() { throw null; }
+    }
+    public class AppointmentLog : Window { public AppointmentLog() { } }
+    public class TransactionListViewModel { public static Task<TransactionListViewModel> CheckAndLoadData(Window page) { throw null; } }
+    public static class DocLinkSettings { public static DocLinkWarnings docLinkWarnings { get; } }
+    public class DocLinkWarnings { public event EventHandler<int> SupportWarningUpdated; }   // name free
+}
+
+namespace DocLink.View
+{
+public class Dashboard_LowRes : UserControl { public Dashboard_LowRes() { } }
+}
+
+namespace DocLink.Services
+{
+    public static class SettingsService { public static void Refresh() { throw null; } }
+    public static class DocLinkEventService { public static void Start() { throw null; } }
+}
+
+namespace HaloText
+{
+    public class Dashboard : UserControl { public Dashboard() { } }
+    public class DashboardViewModel
+    {
+        public event EventHandler<MELSAVEL.Common.Enums.LoadingProcess> LoadingStepChanged;
+        public void Initialise() { throw null; }
+        public void Dispose() { throw null; }
+    }
+}
+
+namespace HaloText.Services
+{
+    public static class SettingsService { public static void Refresh() { throw null; } }
+    public static class HaloTextEventService { public static void Start() { throw null; } }
+    public static class ConversationService
+    {
+        public static Func<Window, MELSAVEL.Common.SharedUI.ViewModels.CustomerViewModel, bool> OpenInWeb { get; set; }
+        public static void OpenMessageDesk(Window owner) { throw null; }
+    }
+}
+
+namespace HaloText.Model.DedicatedNumber
+{
+public class DedicatedNumber { public string PhoneNumber { get; } }
+}
+
+namespace HaloPay
+{
+    public class Dashboard : UserControl { public Dashboard() { } }
+    public class DashboardViewModel
+    {
+        public event EventHandler<MELSAVEL.Common.Enums.LoadingProcess> LoadingStepChanged;
+        public void Initialise() { throw null; }
+        public void Dispose() { throw null; }
+    }
+    public class HaloTextSettings { public static HaloTextSettings current { get; } public int SMSWarning { get; } public event EventHandler<int> SMSWarningUpdated; }
+    public class HaloPaySettings { public static HaloPaySettings status { get; } public int ToReconcile { get; } public event EventHandler<int> ToReconcileUpdated; }
+    public class NewRequest : Window { public NewRequest() { } }
+}
+
+namespace HaloPay.Model
+{
+    public class HaloPayInitialisationData
+    {
+        public List<MELSAVEL.Common.SharedUI.Models.TransactionItem_Temp> Items { get; set; }
+        public string PaymentDescription { get; set; }
+        public string InternalReference { get; set; }
+        public MELSAVEL.Common.SharedUI.ViewModels.CustomerViewModel Customer { get; set; }
+        public MELSAVEL.Common.Enums.AppNames AppName { get; set; }
+    }
+}
+
+namespace HaloPay.ViewModels
+{
+    public class NewRequestViewModel { public NewRequestViewModel(Window window, HaloPay.Model.HaloPayInitialisationData data, MELSAVEL.Common.Models.Staff staff) { } }
+}
+
+namespace HaloPay.Services
+{
+    public static class SettingsService { public static void RefreshStatus() { throw null; } public static void RefreshSettings() { throw null; } }
+    public static class HaloPayEventService { public static void Start() { throw null; } }
+    public static class HaloPayService { public static void OpenStatus(int transactionID) { throw null; } }
+}
+
+namespace Webbit
+{
+    public class App { }
+    public static class AutofacInitializer { public static void Initialize(global::Autofac.ContainerBuilder builder) { throw null; } }
+    public class Dashboard : UserControl { public Dashboard() { } }
+    public class WebbitLiteDashboard : UserControl { public WebbitLiteDashboard() { } }
+    public class WebbitLiteDashboardViewModel
+    {
+        public event EventHandler<MELSAVEL.Common.Enums.LoadingProcess> LoadingStepChanged;
+        public void Initialise() { throw null; }
+        public void Dispose() { throw null; }
+    }
+}
+
+namespace Webbit.ViewModels.Dashboard
+{
+    public class DashboardViewModel
+    {
+        public event EventHandler<MELSAVEL.Common.Enums.LoadingProcess> LoadingStepChanged;
+        public void Initialise() { throw null; }
+        public void RefreshWebbitSettings() { throw null; }
+        public void RefreshDAANotification() { throw null; }
+    }
+}
+
+namespace ZephyrClaims
+{
+    public class Dashboard : UserControl { public Dashboard() { } }
+    public class DashboardViewModel
+    {
+        public event EventHandler<MELSAVEL.Common.Enums.LoadingProcess> LoadingStepChanged;
+        public void Initialise() { throw null; }
+        public void Dispose() { throw null; }
+    }
+}
+
+namespace ZephyrClaims.Services
+{
+public static class ZephyrEventService { public static void Start() { throw null; } }
+}
+
+namespace MediDrop
+{
+    public class MediDropSettings { public static MediDropSettings Current { get; } public event EventHandler<int> DriverChatWarningUpdated; }
+}
+
+namespace MediDrop.Services
+{
+public static class MediDropEventService { public static void Start() { throw null; } }
+}
+
+namespace MediDrop.Pages
+{
+internal static class _NamespaceAnchor { }
+}

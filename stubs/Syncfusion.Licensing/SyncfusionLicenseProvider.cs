@@ -1,0 +1,11 @@
+// PLACEHOLDERS (compile map, bodies throw): each type is replaced by its real file and removed from here.
+using System;
+using System.Collections.Generic;
+using System.Security;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Syncfusion.Licensing
+{
+    public static class SyncfusionLicenseProvider { public static void RegisterLicense(string licenseKey) { throw null; } }
+}
