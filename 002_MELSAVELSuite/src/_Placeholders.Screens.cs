@@ -15,27 +15,9 @@ namespace MELSAVEL.Suite
     using MELSAVEL.Common.SharedUI.ViewModels;
     public class frmResetPassword : Window { public frmResetPassword() { } }
     public class frmSignup : Window { public frmSignup() { } }
-    public class frmAppSubscriptions : Window { public frmAppSubscriptions() { } }
     public class frmProfileSettings : Window { public frmProfileSettings() { } }
     public class frmDispense : Window { public frmDispense() { } }
-    public class frmSubscriptionSelection : Window { public frmSubscriptionSelection(AppNames app, bool hadPreviousSub) { } }
-    public class MultiStoreManagement : Window { public MultiStoreManagement() { } }
-    public class MultiStore_Login : Window { public MultiStore_Login() { } }
     public class PHDashboard : UserControl { public PHDashboard() { } }
-}
-
-namespace MELSAVEL.Suite.Views.LRNRX
-{
-    public class ProgressBackgroundToColorConverter : System.Windows.Data.IValueConverter
-    {
-        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) { throw null; }
-        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) { throw null; }
-    }
-    public class ProgressToColorConverter : System.Windows.Data.IValueConverter
-    {
-        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) { throw null; }
-        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) { throw null; }
-    }
 }
 
 namespace MELSAVEL.Suite.Controls.LRNRX
