@@ -27,6 +27,7 @@ namespace MELSAVEL.Common.Services
         public static event EventHandler<bool> ConnectionStatusChanged;
         public static event EventHandler<bool> EventReceived_ChemistSettingsUpdate;
         public static event EventHandler EventReceived_EvermedNotification;
+        public static event Action<string, string> EventReceived;   // every socket event: (event name, JSON payload), for the modules' event services
         public static Task StartSocketIOListenerAsync() { throw null; }
         public static Task RestartSocketIOListenerAsync() { throw null; }
     }

@@ -12,7 +12,7 @@ namespace MELSAVEL.Common
     using MELSAVEL.Common.Models;
     public static class PHSettings
     {
-        public static PHSettingsData current { get; }
+        public static PHSettingsData current { get; set; }
         public static AppNames displayedApp { get; set; }
         public static bool UseWebUI(AppNames app) { throw null; }
         public static bool UseWebUI_Settings { get; }
@@ -144,6 +144,7 @@ namespace MELSAVEL.Common.Settings
     }
     public class RegistryLevelSettings   // name free
     {
+        public string ApiBaseUrl { get; set; }   // the backend's base address (registry value ApiBaseUrl)
         public bool autoLogin { get; }
         public bool isLowRes { get; set; }
         public bool isDebug { get; }
@@ -220,6 +221,8 @@ namespace MELSAVEL.Common.Services
         public static string CurrentAccountKey { get { throw null; } }
         public static string CurrentChemistName { get { throw null; } }
         public static string CurrentRefreshToken { get { throw null; } }
+        public static string CurrentAccessToken { get; set; }   // in memory only
+        public static void SaveAccount(string accountKey, string chemistName, string refreshToken, bool persist) { throw null; }   // makes it the active account; persist = remember me
         public static List<MELSAVEL.Common.Services.SecureTokenService.AccountTokenRecord> ListAll() { throw null; }
         public static string GetDefaultKey() { throw null; }
         public static void SetDefaultByKey(string accountKey) { throw null; }
