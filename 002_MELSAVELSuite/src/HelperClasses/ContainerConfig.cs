@@ -1,7 +1,6 @@
 using Autofac;
 using MELSAVEL.Common;
 using MELSAVEL.Common.Helper_Classes.Validators;
-using MELSAVEL.Common.Integration;
 using MELSAVEL.Common.Integration.Dispense;
 using MELSAVEL.Common.Integration.DAA;
 using MELSAVEL.Common.Interfaces;

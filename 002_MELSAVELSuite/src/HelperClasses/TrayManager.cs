@@ -24,7 +24,6 @@ using Environment = System.Environment;
 using MessageBox = System.Windows.MessageBox;
 using MELSAVEL.Common.ServiceHelpers.Logging;
 using MELSAVEL.Suite.Views.SpeedScan;
-using MELSAVEL.Common.Models.Integration;
 using MELSAVEL.Suite.Properties;
 
 namespace MELSAVEL.Suite.HelperClasses

@@ -15,7 +15,6 @@ using MELSAVEL.Common.Services;
 using MELSAVEL.Common.Settings;
 using MELSAVEL.Common.SharedUI;
 using MELSAVEL.Common.SharedUI.Classes;
-using MELSAVEL.Common.SharedUI.Events;
 using MELSAVEL.Common.SharedUI.Extensions;
 using MELSAVEL.Common.SharedUI.HelperClasses;
 using MELSAVEL.Common.SharedUI.Services;

@@ -2,7 +2,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Newtonsoft.Json;
 using MELSAVEL.Common;
-using MELSAVEL.Common.Algorithms;
 using MELSAVEL.Common.Models;
 using MELSAVEL.Common.Models.PHAPI;
 using MELSAVEL.Common.Models.Requests;

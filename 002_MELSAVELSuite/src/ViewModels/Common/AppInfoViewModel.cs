@@ -11,7 +11,6 @@ using MELSAVEL.Common.SharedUI.Classes;
 using MELSAVEL.Common.SharedUI.HelperClasses;
 using MELSAVEL.Common.SharedUI.NotificationManagerServices;
 using MELSAVEL.Common.SharedUI.Services;
-using MELSAVEL.Common.UserControls;
 using MELSAVEL.Common.ViewModels.Base;
 
 namespace MELSAVEL.Suite.ViewModels.Common

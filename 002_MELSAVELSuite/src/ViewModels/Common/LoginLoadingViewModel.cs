@@ -1,4 +1,3 @@
-using MELSAVEL.Common.Constants;
 using MELSAVEL.Common.Enums;
 using MELSAVEL.Common.Models;
 using MELSAVEL.Common.Settings;

@@ -6,7 +6,6 @@ using MELSAVEL.Common.Services;
 using MELSAVEL.Common.Settings;
 using MELSAVEL.Common.SharedUI;
 using MELSAVEL.Common.SharedUI.HelperClasses;
-using MELSAVEL.Common.SharedUI.Services.PopMessages;
 using MELSAVEL.Common.ViewModels.Base;
 using System;
 using System.Diagnostics;

@@ -1,13 +1,11 @@
 using CommunityToolkit.Mvvm.Input;
 using MELSAVEL.Common.Enums;
-using MELSAVEL.Common.Function.EmailHelper;
 using MELSAVEL.Common.Models;
 using MELSAVEL.Common.Models.PHAPI;
 using MELSAVEL.Common.Models.Requests;
 using MELSAVEL.Common.Models.Validators;
 using MELSAVEL.Common.ServiceHelpers.Logging;
 using MELSAVEL.Common.SharedUI.HelperClasses;
-using MELSAVEL.Common.SharedUI.Models.Reputation;
 using MELSAVEL.Common.SharedUI.NotificationManagerServices;
 using MELSAVEL.Common.SharedUI.Services;
 using MELSAVEL.Common.ViewModels.Base;
