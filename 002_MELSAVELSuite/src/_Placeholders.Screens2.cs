@@ -15,20 +15,4 @@ namespace MELSAVEL.Suite
     using MELSAVEL.Common.SharedUI.ViewModels;
     public class frmAppSubscriptions : Window { public frmAppSubscriptions() { } }
     public class frmSubscriptionSelection : Window { public frmSubscriptionSelection(AppNames app, bool hadPreviousSub) { } }
-    public class MultiStoreManagement : Window { public MultiStoreManagement() { } }
-    public class MultiStore_Login : Window { public MultiStore_Login() { } }
-}
-
-namespace MELSAVEL.Suite.Views.LRNRX
-{
-    public class ProgressBackgroundToColorConverter : System.Windows.Data.IValueConverter
-    {
-        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) { throw null; }
-        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) { throw null; }
-    }
-    public class ProgressToColorConverter : System.Windows.Data.IValueConverter
-    {
-        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) { throw null; }
-        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) { throw null; }
-    }
 }
