@@ -231,7 +231,7 @@ namespace MELSAVEL.Suite.ViewModels
                     msgBox.Show(curWindow, "Please add a payment method or allocate the current method as 'Default'", MessageBoxButton.OK, false, "");
                     // This return also skips the subscription refresh below, so the screen keeps
                     // showing the state from before this call.
-                    stripe.openBillingURL();
+                    if (appName == AppNames.Quda) new frmNewSub().ShowDialog(); else stripe.openBillingURL();
                     return;
                 }
 

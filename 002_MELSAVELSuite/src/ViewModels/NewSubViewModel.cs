@@ -37,8 +37,8 @@ namespace MELSAVEL.Suite.ViewModels
       // The yearly coupon is looked up before RadioFilter is set. Setting it to year runs
       // validateCoupon, which uses this lookup as the default discount in discountedValue.
       yearlyDiscountCoupon = stripe.checkCouponExists(YearlySubscriptionCouponName);
-      // This setter runs while plans is still the empty list, so updatePlanText calls
-      // FirstOrDefault on no items and gets null, which it then dereferences.
+      // Plans must be loaded first: this setter writes the discounted amount into the yearly plan.
+      plans = stripe.getProductPrices((int)AppNames.Quda);
       RadioFilter = StripeSubscriptionInterval.year;
       CancelCommand = new RelayCommand(CloseWindow);
       SignUpCommand = new RelayCommand(signup);
@@ -105,6 +105,7 @@ namespace MELSAVEL.Suite.ViewModels
 
     public ICommand SelectYearlyCommand { get; }
     public ICommand SelectMonthlyCommand { get; }
+    public ICommand validateCouponCommand => new RelayCommand(validateCoupon);
 
     private void validateCoupon()
     {
@@ -192,7 +193,7 @@ namespace MELSAVEL.Suite.ViewModels
       RadioFilter == StripeSubscriptionInterval.month ? "White" : "red";
 
     public string yearlyButtonBackground =>
-      RadioFilter == StripeSubscriptionInterval.month ? "White" : "red";
+      RadioFilter == StripeSubscriptionInterval.year ? "White" : "red";
 
     public string CouponSuccessText => "Coupon Applied: " + SelectedCouponName;
 

@@ -113,7 +113,7 @@ namespace MELSAVEL.Suite.ViewModels.Settings
         {
             // The log path is under the current user's local application data; the shell opens it
             // with the default handler for .txt.
-            string myLogFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"MELSAVEL.Suite\ErrorLog.txt");
+            string myLogFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Pharmacy Halo\ErrorLog.txt");
 
             ProcessStartInfo p = new ProcessStartInfo(myLogFile)
             {

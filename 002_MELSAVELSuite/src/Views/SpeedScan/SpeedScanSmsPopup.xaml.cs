@@ -26,6 +26,9 @@ namespace MELSAVEL.Suite.Views.SpeedScan
             Topmost = true;
         }
 
+        // Settings button: the terminal (pop-out) and dispense settings its warnings point to
+        private void btnSettings_Click(object sender, RoutedEventArgs e) => new Settings.frmSettings { Owner = this }.ShowDialog();
+
         // Event handler for Enter key in the SMS script number box
         private void txtScriptNumberSMS_KeyDown(object sender, KeyEventArgs e)
         {
