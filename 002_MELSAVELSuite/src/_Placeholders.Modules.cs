@@ -18,45 +18,6 @@ namespace MELSAVEL.Common.SharedUI.Views.ChemLink
     public class ChemLinkDashboard : UserControl { public ChemLinkDashboard() { } }
 }
 
-namespace Quda
-{
-    public class QudaDashboard : UserControl { public QudaDashboard() { } }
-    public class QudaDashboard_LowRes : UserControl { public QudaDashboard_LowRes() { } }
-    public class frmSpeedScan : Window { public frmSpeedScan(MELSAVEL.Common.Models.ScriptData scriptData) { } }
-    public class frmSpeedScanSMS : Window { public frmSpeedScanSMS(MELSAVEL.Common.Models.ScriptData scriptData) { } }
-}
-
-namespace Quda.Models
-{
-public class Order { }
-}
-
-namespace Quda.ViewModels
-{
-    public class DashboardViewModel
-    {
-        public event EventHandler<MELSAVEL.Common.Enums.LoadingProcess> LoadingStepChanged;
-        public void Initialise() { throw null; }
-        public void Dispose() { throw null; }
-        public void checkSpeedScanVis() { throw null; }
-    }
-    public class OrderMasterViewModel { public OrderMasterViewModel(Window window, string scriptNumber) { } }
-}
-
-namespace Quda.HelperClasses
-{
-    public static class WindowHelper { public static Window GetMasterWindow() { throw null; } }   // (!) see conflict note
-}
-
-namespace Quda.HelperClasses.VMUtilities
-{
-    public class SelectionHelper<T>
-    {
-        public void SelectAllOrNone(IList<T> items, bool state, Action<T, bool> setSelected) { throw null; }
-        public void HandleClick(IList<T> items, T clicked, bool isShiftHeld, Func<T, bool> isSelected, Action<T, bool> setSelected) { throw null; }
-    }
-}
-
 namespace Quda.Properties
 {
 internal static class _NamespaceAnchor { }
