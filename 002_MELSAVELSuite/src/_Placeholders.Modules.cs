@@ -23,32 +23,6 @@ namespace Quda.Properties
 internal static class _NamespaceAnchor { }
 }
 
-namespace DocLink
-{
-    public class Dashboard : UserControl { public Dashboard() { } }
-    public class DashboardViewModel
-    {
-        public event EventHandler<MELSAVEL.Common.Enums.LoadingProcess> LoadingStepChanged;
-        public void InitialiseApp() { throw null; }
-        public void Dispose() { throw null; }
-    }
-    public class AppointmentLog : Window { public AppointmentLog() { } }
-    public class TransactionListViewModel { public static Task<TransactionListViewModel> CheckAndLoadData(Window page) { throw null; } }
-    public static class DocLinkSettings { public static DocLinkWarnings docLinkWarnings { get; } }
-    public class DocLinkWarnings { public event EventHandler<int> SupportWarningUpdated; }   // name free
-}
-
-namespace DocLink.View
-{
-public class Dashboard_LowRes : UserControl { public Dashboard_LowRes() { } }
-}
-
-namespace DocLink.Services
-{
-    public static class SettingsService { public static void Refresh() { throw null; } }
-    public static class DocLinkEventService { public static void Start() { throw null; } }
-}
-
 namespace HaloText
 {
     public class Dashboard : UserControl { public Dashboard() { } }
