@@ -1,0 +1,34 @@
+using HaloPay.Model;
+using MELSAVEL.Common.Enums;
+using MELSAVEL.Common.SharedUI.Services;
+using MELSAVEL.Suite.ViewModels.Modules;
+using RestSharp;
+using System.Collections.Generic;
+
+namespace HaloPay
+{
+    /// <summary>The HaloPay dashboard: the payment requests and their state.</summary>
+    public class DashboardViewModel : ModuleDashboardViewModel
+    {
+        private List<Transaction> transactions = new List<Transaction>();
+
+        public DashboardViewModel() : base("HaloPay.") { }
+
+        public void Initialise()
+        {
+            Services.SettingsService.RefreshStatus();
+            Services.SettingsService.RefreshSettings();
+            Report(LoadingProcess.HaloPaySettings);
+            LoadData();
+        }
+
+        protected override void LoadData() =>
+            Transactions = ApiService.Select<List<Transaction>>(Method.Get, "HaloPay/Transactions") ?? new List<Transaction>();
+
+        public List<Transaction> Transactions
+        {
+            get => transactions;
+            private set => SetProperty(ref transactions, value);
+        }
+    }
+}
