@@ -1,4 +1,5 @@
 using MELSAVEL.Common.Enums;
+using MELSAVEL.Common.ServiceHelpers.Logging;
 using MELSAVEL.Common.Services;
 using MELSAVEL.Common.ViewModels.Base;
 using System;
@@ -29,8 +30,16 @@ namespace MELSAVEL.Suite.ViewModels.Modules
 
         private void OnEventReceived(string name, string payload)
         {
-            if (name != null && name.StartsWith(eventPrefix, StringComparison.OrdinalIgnoreCase))
+            if (name == null || !name.StartsWith(eventPrefix, StringComparison.OrdinalIgnoreCase))
+                return;
+            try
+            {
                 LoadData();
+            }
+            catch (Exception ex)
+            {
+                AppLogger.Error($"{GetType().FullName} reload on {name}: {ex.Message}");
+            }
         }
 
         /// <summary>Stops the reloads; called when the dashboard is replaced.</summary>
