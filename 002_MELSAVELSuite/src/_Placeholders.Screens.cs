@@ -13,11 +13,6 @@ namespace MELSAVEL.Suite
     using MELSAVEL.Common.Enums;
     using MELSAVEL.Common.Enums.DocLink_Enums;
     using MELSAVEL.Common.SharedUI.ViewModels;
-    public class frmResetPassword : Window { public frmResetPassword() { } }
-    public class frmSignup : Window { public frmSignup() { } }
-    public class frmProfileSettings : Window { public frmProfileSettings() { } }
-    public class frmDispense : Window { public frmDispense() { } }
-    public class PHDashboard : UserControl { public PHDashboard() { } }
 }
 
 namespace MELSAVEL.Suite.Controls.LRNRX
@@ -35,8 +30,6 @@ namespace MELSAVEL.Common.SharedUI
     using MELSAVEL.Common.Enums;
     using MELSAVEL.Common.Models;
     using MELSAVEL.Common.SharedUI.ViewModels;
-    public class frmUser : Window { public frmUser(int? staffID) { } }
-    public class frmUserList : Window { public frmUserList() { } public frmUserList(string filter) { } }
     public class frmDAASettings : Window { public frmDAASettings() { } }
     public class CustomerUtilities : Window { public CustomerUtilities() { } }
     public class CustomerMultiSearch : Window
