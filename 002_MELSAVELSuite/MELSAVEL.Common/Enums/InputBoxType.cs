@@ -1,0 +1,4 @@
+namespace MELSAVEL.Common.Enums
+{
+    public enum InputBoxType { Text }
+}

@@ -1,0 +1,4 @@
+namespace MELSAVEL.Common.IoC
+{
+    public interface IServiceLocator { T Resolve<T>(); }
+}
