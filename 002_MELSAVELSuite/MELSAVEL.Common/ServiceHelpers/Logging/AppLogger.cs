@@ -13,9 +13,9 @@ namespace MELSAVEL.Common.ServiceHelpers.Logging
     public static class AppLogger
     {
         private static readonly object _lock = new object();
-        internal static readonly string LogDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Pharmacy Halo");
-        internal static readonly string SystemLogPath = Path.Combine(LogDirectory, "SystemLog.txt");
-        internal static readonly string ErrorLogPath = Path.Combine(LogDirectory, "ErrorLog.txt");
+        private static readonly string LogDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Pharmacy Halo");
+        private static readonly string SystemLogPath = Path.Combine(LogDirectory, "SystemLog.txt");
+        private static readonly string ErrorLogPath = Path.Combine(LogDirectory, "ErrorLog.txt");
 
         public static void Info(string message)
         {
