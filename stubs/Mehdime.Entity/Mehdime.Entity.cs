@@ -1,14 +1,28 @@
-// PLACEHOLDERS (compile map, bodies throw): each type is replaced by its real file and removed from here.
-using System;
-using System.Collections.Generic;
-using System.Security;
-using System.Threading;
-using System.Threading.Tasks;
-
+// Stand-in for the Mehdime.Entity package (DbContextScope), which no registry serves: only the
+// types and members the hub registers in its container.
 namespace Mehdime.Entity
 {
-    public interface IDbContextFactory { }
+    /// <summary>
+    /// Creates the database contexts that scopes hand out.
+    /// </summary>
+    public interface IDbContextFactory
+    {
+        TDbContext CreateDbContext<TDbContext>() where TDbContext : class;
+    }
+
     public interface IDbContextScopeFactory { }
-    public class AmbientDbContextLocator { }
-    public class DbContextScopeFactory : IDbContextScopeFactory { public DbContextScopeFactory(IDbContextFactory dbContextFactory = null) { } }
+
+    public interface IAmbientDbContextLocator { }
+
+    public class AmbientDbContextLocator : IAmbientDbContextLocator { }
+
+    public class DbContextScopeFactory : IDbContextScopeFactory
+    {
+        private readonly IDbContextFactory _dbContextFactory;
+
+        public DbContextScopeFactory(IDbContextFactory dbContextFactory = null)
+        {
+            _dbContextFactory = dbContextFactory;
+        }
+    }
 }

@@ -1,11 +1,14 @@
-// PLACEHOLDERS (compile map, bodies throw): each type is replaced by its real file and removed from here.
-using System;
-using System.Collections.Generic;
-using System.Security;
-using System.Threading;
-using System.Threading.Tasks;
-
+// Stand-in for the Syncfusion.Licensing package, which no registry serves: it keeps the key it is
+// given and checks nothing and unlocks nothing.
 namespace Syncfusion.Licensing
 {
-    public static class SyncfusionLicenseProvider { public static void RegisterLicense(string licenseKey) { throw null; } }
+    public static class SyncfusionLicenseProvider
+    {
+        public static string LicenseKey { get; private set; }
+
+        public static void RegisterLicense(string licenseKey)
+        {
+            LicenseKey = licenseKey;
+        }
+    }
 }

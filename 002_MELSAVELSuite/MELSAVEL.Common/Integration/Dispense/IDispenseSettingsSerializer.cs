@@ -1,0 +1,10 @@
+using System;
+
+namespace MELSAVEL.Common.Integration.Dispense
+{
+    public interface IDispenseSettingsSerializer
+    {
+        string SerializeSIteSettings(IDispenseSiteSettings siteSettings);
+        IDispenseSiteSettings DeserializeSiteSettings(string siteSettingsJson, Type siteSettingsType);
+    }
+}
