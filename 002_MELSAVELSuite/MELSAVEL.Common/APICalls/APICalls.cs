@@ -1,0 +1,61 @@
+namespace MELSAVEL.Common.APICalls
+{
+    // Endpoint names of the hub's backend, relative to the base address (registry value ApiBaseUrl).
+    public static class AuthCalls { public const string Login = "Auth/Login"; public const string Refresh = "Auth/Refresh"; }
+    public static class License { public const string Update = "License/Update"; public const string Delete = "License/Delete"; }
+    public static class Chemist
+    {
+        public const string GetChemistData = "Chemist/GetChemistData";
+        public const string AddressVerification = "Chemist/AddressVerification";
+        public const string GetDispenseSystemSecurity = "Chemist/GetDispenseSystemSecurity";
+        public const string UpdateChemistDispenseSiteSettings = "Chemist/UpdateChemistDispenseSiteSettings";
+        public const string ProfileSettings = "Chemist/ProfileSettings";
+        public const string GetDedicatedNumber = "Chemist/GetDedicatedNumber";
+        public const string InsertQuda = "Chemist/InsertQuda";
+        public const string InsertWebbit = "Chemist/InsertWebbit";
+        public const string InsertChemistMediDrop = "Chemist/InsertChemistMediDrop";
+        public const string LoadingPhrases = "Chemist/LoadingPhrases";
+    }
+    public static class Stripe_PHCommon
+    {
+        public const string GetSubscriptions = "Stripe/GetSubscriptions";
+        public const string GetReferences = "Stripe/GetReferences";
+        public const string CreateCustomer = "Stripe/CreateCustomer";
+        public const string GetCoupon = "Stripe/GetCoupon";
+        public const string HasPaymentMethod = "Stripe/HasPaymentMethod";
+        public const string GetBillingURL = "Stripe/GetBillingURL";
+        public const string GetInitialURL = "Stripe/GetInitialURL";
+        public const string GetPrices = "Stripe/GetPrices";
+        public const string CreateSubscription = "Stripe/CreateSubscription";
+        public const string CreateSMSSubscription = "Stripe/CreateSMSSubscription";
+    }
+    public static class Register { public const string Insert = "Register/Insert"; }
+    public static class Password { public const string ValidateToken = "Password/ValidateToken"; public const string Reset = "Password/Reset"; }
+    public static class StaffCalls
+    {
+        public const string GetList = "Staff/GetList";
+        public const string CheckReferralCode = "Staff/CheckReferralCode";
+        public const string ValidateStaffCode = "Staff/ValidateStaffCode";
+        public const string Save = "Staff/Save";
+    }
+    public static class Search_Quda { public const string ScriptNumberSearch = "Quda/ScriptNumberSearch"; }
+    public static class CustomerCalls { public const string InsertOrUpdateFromDispense = "Customer/InsertOrUpdateFromDispense"; }
+    public static class PingCalls
+    {
+        public const string RequestReviewLink = "Ping/RequestReviewLink";
+        public const string DedicatedNumberCancel = "Ping/DedicatedNumberCancel";
+        public const string RequestAppInfo = "Ping/RequestAppInfo";
+        public const string HaloPaySetup = "Ping/HaloPaySetup";
+    }
+    public static class PhlinkCalls { public const string CreateGoogleReviewLink = "Phlink/CreateGoogleReviewLink"; }
+    public static class HalaxyCalls { public const string InsertPatient = "Halaxy/InsertPatient"; }
+    public static class LRNRXCalls
+    {
+        public const string GetCourses = "LRNRX/GetCourses";
+        public const string GetModules = "LRNRX/GetModules";
+        public const string GetModuleItems = "LRNRX/GetModuleItems";
+        public const string GetCourseProgress = "LRNRX/GetCourseProgress";
+        public const string SendStaffSetupMessages = "LRNRX/SendStaffSetupMessages";
+    }
+    public static class UpdateCalls { public const string Latest = "Updates/Latest"; public const string Download = "Updates/Download"; }
+}

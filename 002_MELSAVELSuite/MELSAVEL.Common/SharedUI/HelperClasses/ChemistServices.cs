@@ -1,0 +1,63 @@
+using System;
+using MELSAVEL.Common.APICalls;
+using MELSAVEL.Common.Models;
+using MELSAVEL.Common.Models.Requests;
+using MELSAVEL.Common.ServiceHelpers.Logging;
+using MELSAVEL.Common.SharedUI.Services;
+using RestSharp;
+
+namespace MELSAVEL.Common.SharedUI.HelperClasses
+{
+    public static class ChemistServices
+    {
+        /// <summary>
+        /// Loads the chemist's data into PHSettings.current: profile (with the app flags that follow
+        /// the subscriptions), staff and dispense connection info. The dispense system's login
+        /// details are loaded when forceLoad is set or the dispense system changed; otherwise the
+        /// cached ones are kept. A failed load throws when forced or nothing is loaded yet, else
+        /// the current data stays.
+        /// </summary>
+        public static void RefreshChemistData(bool forceLoad = true)
+        {
+            var previous = PHSettings.current;
+            var data = ApiService.Select<PHSettingsData>(Method.Get, Chemist.GetChemistData);
+            if (data?.chemistProfile == null || data.dispenseConnectionInfo == null)
+            {
+                if (forceLoad || previous == null) throw new InvalidOperationException("The chemist's data could not be loaded.");
+                AppLogger.Warning("Chemist data refresh failed; keeping the current data");
+                return;
+            }
+            var info = data.dispenseConnectionInfo;
+            var oldInfo = previous?.dispenseConnectionInfo;
+            if (info.CurrentLoginDetails != null)
+            {
+                if (!forceLoad && oldInfo?.CurrentLoginDetails != null && oldInfo.dispenseType == info.dispenseType)
+                {
+                    info.CurrentLoginDetails.dbUser = oldInfo.CurrentLoginDetails.dbUser;
+                    info.CurrentLoginDetails.dbPass = oldInfo.CurrentLoginDetails.dbPass;
+                    info.CurrentLoginDetails.dbTestPass = oldInfo.CurrentLoginDetails.dbTestPass;
+                }
+                else if ((int)info.dispenseType != 0)
+                {
+                    var system = ApiService.Select<DispenseSystems>(Method.Get, Chemist.GetDispenseSystemSecurity, ((int)info.dispenseType).ToString());
+                    if (system != null)
+                    {
+                        info.CurrentLoginDetails.dbUser = system.dbUser;
+                        info.CurrentLoginDetails.dbPass = system.dbPass;
+                        info.CurrentLoginDetails.dbTestPass = system.dbTestPass;
+                        if (!string.IsNullOrEmpty(system.serviceSettingsJson)) info.dispenseServiceSettingsJson = system.serviceSettingsJson;
+                    }
+                }
+            }
+            if (data.staffData == null) data.staffData = new System.Collections.Generic.List<Staff>();
+            PHSettings.current = data;
+        }
+
+        /// <summary>Saves the verified (Google) address of the pharmacy; throws when the backend refuses.</summary>
+        public static void AddressVerification(ChemistVerifiedAddress_Update request)
+        {
+            var result = ApiService.Update(Chemist.AddressVerification, request);
+            if (!result.result) throw new InvalidOperationException("Address verification was not saved: " + result.message);
+        }
+    }
+}

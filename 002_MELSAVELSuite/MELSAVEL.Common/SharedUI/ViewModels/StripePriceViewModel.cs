@@ -1,0 +1,15 @@
+using MELSAVEL.Common.Models.Stripe;
+
+namespace MELSAVEL.Common.SharedUI.ViewModels
+{
+    /// <summary>A plan price of an app; unit_amount is in cents, priceDefaultValue in dollars.</summary>
+    public class StripePriceViewModel
+    {
+        public string priceID { get; set; }
+        public StripeSubscriptionInterval interval { get; set; }
+        public string priceName { get; set; }
+        public long unit_amount { get; set; }
+        public decimal priceDefaultValue { get; set; }
+        public decimal calculatedAmount { get; set; }
+    }
+}
