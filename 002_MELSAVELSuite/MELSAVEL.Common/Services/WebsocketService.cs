@@ -45,7 +45,8 @@ namespace MELSAVEL.Common.Services
                 }
             });
             socket = io;
-            await io.ConnectAsync();
+            try { await io.ConnectAsync(); }
+            catch (Exception ex) { AppLogger.Error("Failed to connect to Websocket Service: " + ex.Message); }
         }
 
         /// <summary>Reconnects for the active account (after a token refresh or a store switch).</summary>
