@@ -21,9 +21,10 @@ namespace MELSAVEL.Common.Services
         public static event EventHandler EventReceived_EvermedNotification;
         public static event Action<string, string> EventReceived;   // every socket event: (event name, JSON payload), for the modules' event services
 
-        public static async Task StartSocketIOListenerAsync()
+        /// <summary>Starts connecting (retrying in the background); connection changes arrive through ConnectionStatusChanged.</summary>
+        public static Task StartSocketIOListenerAsync()
         {
-            if (IsConnected) return;
+            if (IsConnected) return Task.CompletedTask;
             var io = new SocketIO(PHLocalSettings.RegistryLevel.ApiBaseUrl, new SocketIOOptions
             {
                 Auth = new { token = AccountContext.CurrentAccessToken },
@@ -45,8 +46,8 @@ namespace MELSAVEL.Common.Services
                 }
             });
             socket = io;
-            try { await io.ConnectAsync(); }
-            catch (Exception ex) { AppLogger.Error("Failed to connect to Websocket Service: " + ex.Message); }
+            io.ConnectAsync().ContinueWith(t => AppLogger.Error("Failed to connect to Websocket Service: " + t.Exception.GetBaseException().Message), TaskContinuationOptions.OnlyOnFaulted);
+            return Task.CompletedTask;
         }
 
         /// <summary>Reconnects for the active account (after a token refresh or a store switch).</summary>
