@@ -258,6 +258,21 @@ namespace CylaNexBackend
                     if (customer == null) chemist.Customers.Add(customer = new JObject { ["CustomerID"] = NewId(), ["DispenseCustomerID"] = id });
                     return Json(customer);
                 }
+                case "Customer/Search":
+                {
+                    var text = ((string)body["searchText"] ?? "").ToLowerInvariant();
+                    return Json(chemist.Customers.Where(c => new[] { "FirstName", "LastName", "Phone" }.Any(f => ((string)c[f] ?? "").ToLowerInvariant().Contains(text))));
+                }
+                case "Customer/Update":
+                {
+                    var customer = chemist.Customers.FirstOrDefault(c => (int?)c["CustomerID"] == (int?)body["CustomerID"]);
+                    if (customer == null) return Result(false, "No such customer.");
+                    customer.Merge(body);
+                    return Result(true);
+                }
+                case "Address/Search":   // the address look-up service is not here: it searches the addresses verified so far
+                    return Json(chemists.Select(c => c.Profile).Where(p => ((string)p["VerifiedFullAddress"] ?? "").IndexOf(arg ?? "", StringComparison.OrdinalIgnoreCase) >= 0)
+                        .Select(p => new { Latitude = p["Latitude"], Longitude = p["Longitude"], PlaceID = p["GooglePlaceID"], ValidatedFullAddress = p["VerifiedFullAddress"] }));
                 case "Ping/RequestReviewLink":
                 case "Ping/RequestAppInfo":
                 case "Ping/HaloPaySetup":

@@ -39,7 +39,13 @@ namespace MELSAVEL.Common.APICalls
         public const string Save = "Staff/Save";
     }
     public static class Search_Quda { public const string ScriptNumberSearch = "Quda/ScriptNumberSearch"; }
-    public static class CustomerCalls { public const string InsertOrUpdateFromDispense = "Customer/InsertOrUpdateFromDispense"; }
+    public static class CustomerCalls
+    {
+        public const string InsertOrUpdateFromDispense = "Customer/InsertOrUpdateFromDispense";
+        public const string Search = "Customer/Search";
+        public const string Update = "Customer/Update";
+    }
+    public static class AddressCalls { public const string Search = "Address/Search"; }
     public static class PingCalls
     {
         public const string RequestReviewLink = "Ping/RequestReviewLink";

@@ -1,3 +1,4 @@
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.SharedUI.Services;
 using RestSharp;
 using System.Collections.Generic;
@@ -11,8 +12,6 @@ namespace MELSAVEL.Common.SharedUI
     /// </summary>
     public partial class AddressValidation : Window
     {
-        /// <summary>Backend endpoint that answers a search text with Google place candidates.</summary>
-        public const string AddressSearch = "Google/AddressSearch";
 
         public AddressValidation(string chemistName)
         {
@@ -24,7 +23,7 @@ namespace MELSAVEL.Common.SharedUI
 
         private void Search_Click(object sender, RoutedEventArgs e)
         {
-            lstAddresses.ItemsSource = ApiService.Select<List<GoogleAddressData>>(Method.Get, AddressSearch, txtSearch.Text.Trim());
+            lstAddresses.ItemsSource = ApiService.Select<List<GoogleAddressData>>(Method.Get, AddressCalls.Search, txtSearch.Text.Trim());
             if (lstAddresses.Items.Count == 0) NotificationManagerServices.Notifier.WarningPH("No matching address found.");
         }
 

@@ -1,3 +1,4 @@
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.Enums;
 using MELSAVEL.Common.SharedUI.Services;
 using MELSAVEL.Common.SharedUI.ViewModels;
@@ -13,8 +14,6 @@ namespace MELSAVEL.Common.SharedUI
     /// </summary>
     public partial class CustomerMultiSearch : Window
     {
-        /// <summary>Backend endpoint that answers a CustomerSearchRequest with matching customers.</summary>
-        public const string CustomerSearch = "Customer/Search";
 
         private readonly CustomerMultiSearchType searchType;
         private readonly bool selectSingleMatch;
@@ -37,7 +36,7 @@ namespace MELSAVEL.Common.SharedUI
         private void Search()
         {
             var request = new CustomerSearchRequest { searchText = txtSearch.Text.Trim(), searchType = searchType, app = app };
-            var customers = ApiService.Select<List<CustomerViewModel>>(Method.Post, CustomerSearch, "", request) ?? new List<CustomerViewModel>();
+            var customers = ApiService.Select<List<CustomerViewModel>>(Method.Post, CustomerCalls.Search, "", request) ?? new List<CustomerViewModel>();
             gridCustomers.ItemsSource = customers;
             if (selectSingleMatch && customers.Count == 1 && request.searchText.Length > 0)
             {

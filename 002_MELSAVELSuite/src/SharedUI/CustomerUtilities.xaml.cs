@@ -1,3 +1,4 @@
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.Enums;
 using MELSAVEL.Common.SharedUI.Services;
 using MELSAVEL.Common.SharedUI.ViewModels;
@@ -10,8 +11,6 @@ namespace MELSAVEL.Common.SharedUI
     /// </summary>
     public partial class CustomerUtilities : Window
     {
-        /// <summary>Backend endpoint that updates one customer's details.</summary>
-        public const string CustomerUpdate = "Customer/Update";
 
         private CustomerViewModel customer;
 
@@ -32,7 +31,7 @@ namespace MELSAVEL.Common.SharedUI
 
         private void Save_Click(object sender, RoutedEventArgs e)
         {
-            if (ApiService.Update(CustomerUpdate, customer).result)
+            if (ApiService.Update(CustomerCalls.Update, customer).result)
                 NotificationManagerServices.Notifier.SuccessPH("Customer updated.");
             else
                 NotificationManagerServices.Notifier.ErrorPH("Failed to update the customer.");

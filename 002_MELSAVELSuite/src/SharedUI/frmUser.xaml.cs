@@ -15,19 +15,15 @@ namespace MELSAVEL.Common.SharedUI
     /// </summary>
     public partial class frmUser : Window
     {
-        /// <summary>Backend endpoint that inserts or updates one staff member.</summary>
-        public const string StaffUpsert = "Staff/Upsert";
-
-        private readonly int? staffID;
+        private readonly Staff staff = new Staff();
 
         public frmUser(int? staffID)
         {
             InitializeComponent();
-            this.staffID = staffID;
             if (staffID == null) return;
-            var staff = ApiService.Select<List<Staff>>(Method.Get, StaffCalls.GetList)?.FirstOrDefault(s => s.staffID == staffID);
-            txtName.Text = staff?.staffName;
-            txtPhone.Text = staff?.staffPhone;
+            staff = ApiService.Select<List<Staff>>(Method.Get, StaffCalls.GetList)?.FirstOrDefault(s => s.staffID == staffID) ?? new Staff { staffID = staffID };
+            txtName.Text = staff.staffName;
+            txtPhone.Text = staff.staffPhone;
         }
 
         private void Save_Click(object sender, RoutedEventArgs e)
@@ -42,14 +38,17 @@ namespace MELSAVEL.Common.SharedUI
                 NotificationManagerServices.Notifier.WarningPH("Invalid mobile number.");
                 return;
             }
-            if (staffID == null && string.IsNullOrEmpty(pbCode.Password))
+            if (staff.staffID == null && string.IsNullOrEmpty(pbCode.Password))
             {
                 NotificationManagerServices.Notifier.WarningPH("Please enter a staff login code.");
                 return;
             }
 
-            var request = new StaffDetails_Upsert { staffID = staffID, staffName = txtName.Text.Trim(), staffPhone = txtPhone.Text.Trim(), staffCode = pbCode.Password };
-            if (!ApiService.Update(StaffUpsert, request).result)
+            // An empty code is sent as null, which keeps the staff member's current code.
+            staff.staffName = txtName.Text.Trim();
+            staff.staffPhone = txtPhone.Text.Trim();
+            staff.staffCode = string.IsNullOrEmpty(pbCode.Password) ? null : pbCode.Password;
+            if (!ApiService.Update(StaffCalls.Save, staff).result)
             {
                 NotificationManagerServices.Notifier.ErrorPH("Failed to save staff member.");
                 return;
@@ -57,14 +56,5 @@ namespace MELSAVEL.Common.SharedUI
             NotificationManagerServices.Notifier.SuccessPH("Staff member saved.");
             DialogResult = true;
         }
-    }
-
-    /// <summary>Body of StaffUpsert; an empty staffCode keeps the current code.</summary>
-    public class StaffDetails_Upsert
-    {
-        public int? staffID { get; set; }
-        public string staffName { get; set; }
-        public string staffPhone { get; set; }
-        public string staffCode { get; set; }
     }
 }
