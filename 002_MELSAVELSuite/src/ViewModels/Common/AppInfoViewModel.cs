@@ -170,7 +170,7 @@ namespace MELSAVEL.Suite.ViewModels.Common
             {
                 // The window closes whether or not the refresh succeeded; the notifier tells the
                 // user which it was.
-                PHSubWindows.RefreshAllWebApps();
+                PHSubWindows.RefreshHubAndWebApps();
                 Notifier.SuccessPH("Refreshing apps...");
             }
             catch (Exception ex)
