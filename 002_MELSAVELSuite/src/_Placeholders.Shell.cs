@@ -5,7 +5,6 @@ using System.Windows;
 namespace MELSAVEL.Suite
 {
     using MELSAVEL.Common.Enums.DocLink_Enums;
-    public class Login : Window { public Login() { } }
     public class frmTerminalSettings : Window { public frmTerminalSettings(bool initialSetup = false, TerminalSettingsTab startupTab = TerminalSettingsTab.None) { } }
     public class frmValidateEmail : Window { public frmValidateEmail() { } public bool verified { get; } }
 }
