@@ -475,6 +475,11 @@ namespace MELSAVEL.Suite
             // Lets Halo Text route customer conversations to the web app when it is open.
             ConversationService.OpenInWeb = OpenMessageDeskInWeb;
 
+            // The shared library's prompts and questions go through the hub's own dialogs.
+            MELSAVEL.Common.SharedUI.Classes.StaffServices.StaffPrompt = () => { var prompt = new Views.StaffValidation(); prompt.ShowDialog(); return prompt.ValidatedStaff; };
+            MELSAVEL.Common.Services.UpdaterService.AskUser = question => msgBox.Show(SafeWindowFinder.GetBestWindow(), question, MessageBoxButton.YesNo) == MessageBoxResult.Yes;
+            ExceptionLogger.Display = message => msgBox.Show(SafeWindowFinder.GetBestWindow(), message);
+
             // Create an instance of IThemeLoader using the dependency injection container
             IThemeLoader themeLoader = AutofacServiceLocator.Instance.Resolve<IThemeLoader>();
 
