@@ -10,9 +10,6 @@ namespace MELSAVEL.Suite
     /// </summary>
     public partial class frmValidateEmail : Window
     {
-        public const string SendCodeEndpoint = "Chemist/EmailValidation/SendCode";
-        public const string ValidateEndpoint = "Chemist/EmailValidation/Validate";
-
         public frmValidateEmail()
         {
             InitializeComponent();
@@ -22,7 +19,7 @@ namespace MELSAVEL.Suite
 
         private void SendCode_Click(object sender, RoutedEventArgs e)
         {
-            if (ApiService.Update(SendCodeEndpoint, null)?.result == true)
+            if (ApiService.Update(MELSAVEL.Common.APICalls.Chemist.SendEmailCode, null)?.result == true)
                 Notifier.SuccessPH("A code has been sent to your pharmacy's email address.");
             else
                 msgBox.Show(this, "The code could not be sent. Please try again or contact support.");
@@ -36,7 +33,7 @@ namespace MELSAVEL.Suite
                 Notifier.WarningPH("Please enter the code from your email.");
                 return;
             }
-            verified = ApiService.Update(ValidateEndpoint, new { code })?.result == true;
+            verified = ApiService.Update(MELSAVEL.Common.APICalls.Chemist.ValidateEmail, new { code })?.result == true;
             if (verified)
                 Close();
             else

@@ -36,7 +36,7 @@ namespace CylaNexBackend
     /// <summary>A chemist (pharmacy account) as the stand-in keeps it.</summary>
     public class ChemistRecord
     {
-        public string UserName, Password, TAC, ResetCode;
+        public string UserName, Password, TAC, ResetCode, EmailCode;
         public JObject Profile = new JObject();
         public List<JObject> Staff = new List<JObject>();
         public List<JObject> Customers = new List<JObject>();
@@ -194,6 +194,15 @@ namespace CylaNexBackend
                 case "Chemist/ProfileSettings":
                 case "Chemist/AddressVerification":
                     chemist.Profile.Merge(body);
+                    return Result(true);
+                case "Chemist/SendEmailCode":
+                    chemist.EmailCode = random.Next(100000, 1000000).ToString();
+                    Outbox.Add(new SentMessage { To = (string)chemist.Profile["email"], Text = "Your CylaNex email validation code is " + chemist.EmailCode });
+                    return Result(true);
+                case "Chemist/ValidateEmail":
+                    if (chemist.EmailCode == null || chemist.EmailCode != (string)body["code"]) return Result(false);
+                    chemist.Profile["emailValidated"] = true;
+                    chemist.EmailCode = null;
                     return Result(true);
                 case "Chemist/UpdateChemistDispenseSiteSettings":
                     chemist.DispenseType = (int?)body["DispenseType"] ?? 0;

@@ -15,6 +15,8 @@ namespace MELSAVEL.Common.APICalls
         public const string InsertWebbit = "Chemist/InsertWebbit";
         public const string InsertChemistMediDrop = "Chemist/InsertChemistMediDrop";
         public const string LoadingPhrases = "Chemist/LoadingPhrases";
+        public const string SendEmailCode = "Chemist/SendEmailCode";
+        public const string ValidateEmail = "Chemist/ValidateEmail";
     }
     public static class Stripe_PHCommon
     {
