@@ -479,6 +479,7 @@ namespace MELSAVEL.Suite
             MELSAVEL.Common.SharedUI.Classes.StaffServices.StaffPrompt = () => { var prompt = new Views.StaffValidation(); prompt.ShowDialog(); return prompt.ValidatedStaff; };
             MELSAVEL.Common.Services.UpdaterService.AskUser = question => msgBox.Show(SafeWindowFinder.GetBestWindow(), question, MessageBoxButton.YesNo) == MessageBoxResult.Yes;
             ExceptionLogger.Display = message => msgBox.Show(SafeWindowFinder.GetBestWindow(), message);
+            ChemistServices.LoadDispenseLogin = SuiteClasses.getDispenseConfigs;
 
             // Create an instance of IThemeLoader using the dependency injection container
             IThemeLoader themeLoader = AutofacServiceLocator.Instance.Resolve<IThemeLoader>();

@@ -45,6 +45,7 @@ namespace CylaNexBackend
         public bool PaymentMethod;
         public int DispenseType;
         public string DispenseSiteSettingsJson;
+        public JObject DispenseLogin = new JObject();   // dbUser/dbPass/dbTestPass of the dispense database, set up by support (tests set it)
         public Dictionary<string, JToken> Documents = new Dictionary<string, JToken>(StringComparer.OrdinalIgnoreCase);
     }
 
@@ -209,8 +210,12 @@ namespace CylaNexBackend
                     chemist.DispenseSiteSettingsJson = (string)body["DispenseSiteSettingsJson"];
                     return Result(true);
                 case "Chemist/GetDispenseSystemSecurity":
-                    if (chemist.Documents.TryGetValue(path, out var security)) return Json(security);
-                    return arg == chemist.DispenseType.ToString() ? Json(new { serviceSettingsJson = chemist.DispenseSiteSettingsJson }) : Code(404);
+                {
+                    if (arg != chemist.DispenseType.ToString()) return Code(404);
+                    var security = (JObject)chemist.DispenseLogin.DeepClone();
+                    security["serviceSettingsJson"] = chemist.DispenseSiteSettingsJson;
+                    return Json(security);
+                }
                 case "Chemist/GetDedicatedNumber":
                     if (!Active(chemist, "prod_sms")) return Code(404);
                     if (chemist.Profile["SMSDedicatedNumber"] == null) chemist.Profile["SMSDedicatedNumber"] = "04" + random.Next(10000000, 100000000);

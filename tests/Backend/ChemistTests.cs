@@ -50,9 +50,11 @@ namespace MELSAVEL.Tests.Backend
         [Fact]
         public void RefreshChemistData_FillsPHSettingsCurrent()
         {
-            backend.LoggedIn();
+            var user = backend.LoggedIn();
             Assert.True(ApiService.Update(Calls.Chemist.UpdateChemistDispenseSiteSettings, new UpdateDispenseSettingsRequest { DispenseType = 3, DispenseSiteSettingsJson = "{\"Server\":\"db1\"}" }).result);
+            backend.Server.Chemist(user).DispenseLogin = new Newtonsoft.Json.Linq.JObject { ["dbUser"] = "disp", ["dbPass"] = "secret" };
             PHSettings.current = null;
+            ChemistServices.LoadDispenseLogin = MELSAVEL.Suite.HelperClasses.SuiteClasses.getDispenseConfigs;   // as App wires it
 
             ChemistServices.RefreshChemistData();
 
@@ -61,7 +63,8 @@ namespace MELSAVEL.Tests.Backend
             Assert.Equal("Sam", Assert.Single(current.staffData).staffName);
             Assert.Equal(3, (int)current.dispenseConnectionInfo.dispenseType);
             Assert.Equal("{\"Server\":\"db1\"}", current.dispenseConnectionInfo.dispenseServiceSettingsJson);
-            Assert.NotNull(current.dispenseConnectionInfo.CurrentLoginDetails);
+            Assert.Equal("disp", current.dispenseConnectionInfo.CurrentLoginDetails.dbUser);
+            Assert.Equal("secret", current.dispenseConnectionInfo.CurrentLoginDetails.dbPass);
         }
 
         [Fact]

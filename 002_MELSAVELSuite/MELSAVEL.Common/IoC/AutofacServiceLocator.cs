@@ -14,8 +14,7 @@ namespace MELSAVEL.IOC.Autofac
 
         /// <summary>
         /// Builds the container from the register action (ContainerConfig.RegisterDependencies) and
-        /// the Autofac modules found in the given assemblies, which come after it and so win. The
-        /// locator itself is registered as IServiceLocator.
+        /// the Autofac modules found in the given assemblies, which come after it and so win.
         /// </summary>
         public static void Initialize(Action<ContainerBuilder> register, Assembly[] assemblies)
         {
@@ -25,7 +24,6 @@ namespace MELSAVEL.IOC.Autofac
                 builder.RegisterAssemblyModules(assemblies);
 
             var locator = new AutofacServiceLocator();
-            builder.RegisterInstance(locator).As<IServiceLocator>();
             locator._container = builder.Build();
             Instance = locator;
         }

@@ -1,5 +1,6 @@
 using System;
 using MELSAVEL.Common.APICalls;
+using MELSAVEL.Common.Integration.Dispense;
 using MELSAVEL.Common.Models;
 using MELSAVEL.Common.Models.Requests;
 using MELSAVEL.Common.ServiceHelpers.Logging;
@@ -10,6 +11,9 @@ namespace MELSAVEL.Common.SharedUI.HelperClasses
 {
     public static class ChemistServices
     {
+        /// <summary>Loads the dispense system's database login into PHSettings.current (the hub sets it to SuiteClasses.getDispenseConfigs).</summary>
+        public static Action<DispenseProviderIDs> LoadDispenseLogin { get; set; }
+
         /// <summary>
         /// Loads the chemist's data into PHSettings.current: profile (with the app flags that follow
         /// the subscriptions), staff and dispense connection info. The dispense system's login
@@ -29,28 +33,17 @@ namespace MELSAVEL.Common.SharedUI.HelperClasses
             }
             var info = data.dispenseConnectionInfo;
             var oldInfo = previous?.dispenseConnectionInfo;
-            if (info.CurrentLoginDetails != null)
+            // The dispense database login is loaded apart (LoadDispenseLogin); an unforced refresh keeps
+            // the one already loaded while the dispense system stays the same.
+            bool reloadLogin = forceLoad || oldInfo?.CurrentLoginDetails == null || oldInfo.dispenseType != info.dispenseType;
+            if (!reloadLogin)
             {
-                if (!forceLoad && oldInfo?.CurrentLoginDetails != null && oldInfo.dispenseType == info.dispenseType)
-                {
-                    info.CurrentLoginDetails.dbUser = oldInfo.CurrentLoginDetails.dbUser;
-                    info.CurrentLoginDetails.dbPass = oldInfo.CurrentLoginDetails.dbPass;
-                    info.CurrentLoginDetails.dbTestPass = oldInfo.CurrentLoginDetails.dbTestPass;
-                }
-                else if ((int)info.dispenseType != 0)
-                {
-                    var system = ApiService.Select<DispenseSystems>(Method.Get, Chemist.GetDispenseSystemSecurity, ((int)info.dispenseType).ToString());
-                    if (system != null)
-                    {
-                        info.CurrentLoginDetails.dbUser = system.dbUser;
-                        info.CurrentLoginDetails.dbPass = system.dbPass;
-                        info.CurrentLoginDetails.dbTestPass = system.dbTestPass;
-                        if (!string.IsNullOrEmpty(system.serviceSettingsJson)) info.dispenseServiceSettingsJson = system.serviceSettingsJson;
-                    }
-                }
+                info.CurrentLoginDetails = oldInfo.CurrentLoginDetails;
+                if (string.IsNullOrEmpty(info.dispenseServiceSettingsJson)) info.dispenseServiceSettingsJson = oldInfo.dispenseServiceSettingsJson;
             }
             if (data.staffData == null) data.staffData = new System.Collections.Generic.List<Staff>();
             PHSettings.current = data;
+            if (reloadLogin) LoadDispenseLogin?.Invoke(info.dispenseType);
         }
 
         /// <summary>Saves the verified (Google) address of the pharmacy; throws when the backend refuses.</summary>
