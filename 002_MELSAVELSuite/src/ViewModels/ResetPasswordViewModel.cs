@@ -38,9 +38,8 @@ namespace MELSAVEL.Suite.ViewModels
         private void Submit()
         {
             // Submitting requires the passAccept flag, a non-empty email, and a code of exactly 6
-            // characters. A null EmailCode throws here, because Length is read before any null
-            // check.
-            if (passAccept && !string.IsNullOrEmpty(Email) && EmailCode.Length == 6)
+            // characters.
+            if (passAccept && !string.IsNullOrEmpty(Email) && EmailCode?.Length == 6)
             {
                 var postData = new PasswordUpdate() { email = Email, token = EmailCode };
                 // The token and email go in the body. The new password is converted from
