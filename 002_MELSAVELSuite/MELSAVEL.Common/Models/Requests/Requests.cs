@@ -21,6 +21,12 @@ namespace MELSAVEL.Common.Models.Requests
     }
     public class ChemistProfileDetails_Update
     {
+        public string chemistName { get; set; }
+        public string chemSMSName { get; set; }
+        public string address { get; set; }
+        public string suburb { get; set; }
+        public string postcode { get; set; }
+        public string state { get; set; }
         public ThemeEnum theme { get; set; }
         public int NotificationWaitTime { get; set; }
         public bool allowSMSResponse { get; set; }
