@@ -7,7 +7,8 @@ namespace MELSAVEL.Common.SharedUI.ViewModels
     {
         public string priceID { get; set; }
         public StripeSubscriptionInterval interval { get; set; }
-        public string priceName { get; set; }
+        /// <summary>The price the plan buttons show: calculatedAmount (after any coupon) per interval.</summary>
+        public string priceName => $"${calculatedAmount:0.00} / {interval}";
         public long unit_amount { get; set; }
         public decimal priceDefaultValue { get; set; }
         public decimal calculatedAmount { get; set; }
