@@ -229,9 +229,9 @@ namespace MELSAVEL.Suite.ViewModels
                     // Ensure payment method exists before allowing subscription creation
                     msgBox.Show(curWindow, "Payment method missing OR method not set to default", MessageBoxButton.OK, false, "");
                     msgBox.Show(curWindow, "Please add a payment method or allocate the current method as 'Default'", MessageBoxButton.OK, false, "");
-                    // This return also skips the subscription refresh below, so the screen keeps
-                    // showing the state from before this call.
-                    if (appName == AppNames.Quda) new frmNewSub().ShowDialog(); else stripe.openBillingURL();
+                    // This return also skips the subscription refresh below; Quda's plan picker can
+                    // subscribe, so the list is reloaded after it.
+                    if (appName == AppNames.Quda) { new frmNewSub().ShowDialog(); GetAllSubscriptions(); } else stripe.openBillingURL();
                     return;
                 }
 
@@ -397,11 +397,8 @@ namespace MELSAVEL.Suite.ViewModels
                 });
 
                 // --- UI Updates (Run on Main Thread) ---
-                RaisePropertyChanged("Vis_Activate");
-                // These status values recompute from the subscription list as last loaded; nothing
-                // re-fetches it in this method.
-                RaisePropertyChanged("Vis_Cancel");
-                RaisePropertyChanged("DedicatedSMSStatusText");
+                // The subscription list is reloaded, which raises Vis_Activate, Vis_Cancel and the status.
+                GetAllSubscriptions();
 
                 if (dedicatedNumber != null)
                     Notifier.SuccessPH($"Received Dedicated Mobile Number: {dedicatedNumber.PhoneNumber}");
@@ -492,10 +489,7 @@ namespace MELSAVEL.Suite.ViewModels
                 // Cancel the dedicated number subscription
                 
                 PingService.DedicatedNumberCancel(staff.staffID);
-                // These values recompute from the subscription list as last loaded, which this
-                // method does not refresh.
-                RaisePropertyChanged("Vis_Activate");
-                RaisePropertyChanged("Vis_Cancel");
+                GetAllSubscriptions();
 
             }
         }
@@ -527,6 +521,7 @@ namespace MELSAVEL.Suite.ViewModels
                 RaisePropertyChanged("Vis_WebbitNew");
                 RaisePropertyChanged("QudaStatusText");
                 RaisePropertyChanged("WebbitStatusText");
+                RaisePropertyChanged("MediDropStatusText");
                 RaisePropertyChanged("Vis_Cancel");
                 RaisePropertyChanged("Vis_Activate");
                 RaisePropertyChanged("DedicatedSMSStatusText");

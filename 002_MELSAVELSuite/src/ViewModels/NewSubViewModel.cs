@@ -86,12 +86,10 @@ namespace MELSAVEL.Suite.ViewModels
 
     private void signup()
     {
-      // CouponID is computed here but not passed on.
-      var CouponID = currentStripeCoupon == null ? string.Empty : currentStripeCoupon.id;
-
+      // Offered after an earlier subscription, so no trial.
       if (stripe.checkPaymentMethod())
       {
-        CloseWindow();
+        if (stripe.CreateSubscription(selectedPlan.priceID, currentStripeCoupon, false)) CloseWindow();
       }
       else
       {
