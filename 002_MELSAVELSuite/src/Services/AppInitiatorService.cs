@@ -167,6 +167,7 @@ namespace MELSAVEL.Suite.Services
 
         private static void RegisterListeners()
         {
+            ModuleEvents.RegisterNotifications();
         }
 
         /// <summary>
