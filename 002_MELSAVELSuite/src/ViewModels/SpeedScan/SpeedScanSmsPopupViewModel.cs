@@ -38,7 +38,7 @@ namespace MELSAVEL.Suite.ViewModels.SpeedScan
         public bool IsPinned
         {
             get => _isPinned;
-            set => SetProperty(ref _isPinned, value);
+            set { if (SetProperty(ref _isPinned, value)) { RaisePropertyChanged(nameof(PinButtonVisibility)); RaisePropertyChanged(nameof(RotatedPinButtonVisibility)); } }
         }
         private bool _isPinned = false;
 
@@ -212,9 +212,6 @@ namespace MELSAVEL.Suite.ViewModels.SpeedScan
 
         #endregion
 
-        /// <summary>
-        /// These read the field directly and are not raised when IsPinned changes.
-        /// </summary>
         public Visibility PinButtonVisibility => _isPinned ? Visibility.Collapsed : Visibility.Visible;
         public Visibility RotatedPinButtonVisibility => _isPinned ? Visibility.Visible : Visibility.Collapsed;
         public Visibility Vis_SMS => _popOutSMS ? Visibility.Visible : Visibility.Collapsed;
