@@ -14,5 +14,8 @@ namespace MELSAVEL.Dispense.MinfoLegacy
             "SELECT TOP 1 c.ClientID AS DispenseCustomerID, h.ItemName AS itemName, h.Price AS ItemPrice, c.FirstName AS firstName, c.LastName AS lastName, h.RxNumber AS scriptNumber " +
             "FROM History h JOIN Client c ON c.ClientID = h.ClientID " +
             "WHERE h.RxNumber = @scriptNumber AND (@requireMobile = 0 OR ISNULL(c.Mobile, '') <> '') ORDER BY h.DateDispensed DESC";
+
+        protected override string CustomerSql =>
+            "SELECT c.ClientID AS DispenseCustomerID, c.FirstName AS FirstName, c.LastName AS LastName, c.Mobile AS Phone FROM Client c WHERE c.ClientID = @customerID";
     }
 }

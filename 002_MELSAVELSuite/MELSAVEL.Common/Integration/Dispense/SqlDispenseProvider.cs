@@ -1,6 +1,7 @@
 using MELSAVEL.Common.Models;
 using MELSAVEL.Common.ServiceHelpers.Logging;
 using MELSAVEL.Common.Settings;
+using MELSAVEL.Common.SharedUI.ViewModels;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Data.SqlClient;
@@ -16,6 +17,7 @@ namespace MELSAVEL.Common.Integration.Dispense
         bool IsDispenseConnected();
         bool IsPOSConnected();
         ScriptData GetScriptData(string scriptNumber, bool requireMobile);
+        CustomerViewModel GetCustomer(int customerID);
     }
 
     public abstract class SqlDispenseProvider<TSettings> : ISqlDispenseProvider where TSettings : SqlSiteSettings, new()
@@ -43,6 +45,12 @@ namespace MELSAVEL.Common.Integration.Dispense
         /// </summary>
         protected abstract string ScriptSql { get; }
 
+        /// <summary>
+        /// Query for one customer, taking @customerID and returning DispenseCustomerID, FirstName,
+        /// LastName and Phone (the mobile number) by name.
+        /// </summary>
+        protected abstract string CustomerSql { get; }
+
         public void UpdateSiteSettings(string siteSettingsJson)
         {
             Settings = string.IsNullOrEmpty(siteSettingsJson) ? new TSettings() : (TSettings)_serializer.DeserializeSiteSettings(siteSettingsJson, typeof(TSettings));
@@ -56,16 +64,26 @@ namespace MELSAVEL.Common.Integration.Dispense
         /// Null when the script is not found, or (with requireMobile) its customer has no mobile
         /// number, or the database cannot be read.
         /// </summary>
-        public ScriptData GetScriptData(string scriptNumber, bool requireMobile)
+        public ScriptData GetScriptData(string scriptNumber, bool requireMobile) =>
+            QueryRow<ScriptData>(ScriptSql, "script", command =>
+            {
+                command.Parameters.AddWithValue("@scriptNumber", scriptNumber);
+                command.Parameters.AddWithValue("@requireMobile", requireMobile);
+            });
+
+        /// <summary>The dispense record of a customer; null when not found or the database cannot be read.</summary>
+        public CustomerViewModel GetCustomer(int customerID) =>
+            QueryRow<CustomerViewModel>(CustomerSql, "customer", command => command.Parameters.AddWithValue("@customerID", customerID));
+
+        private T QueryRow<T>(string sql, string what, Action<SqlCommand> setParameters) where T : class
         {
             if (!Settings.IsComplete) return null;
             try
             {
                 using (var connection = new SqlConnection(ConnectionString(Settings.DispenseDatabase)))
-                using (var command = new SqlCommand(ScriptSql, connection))
+                using (var command = new SqlCommand(sql, connection))
                 {
-                    command.Parameters.AddWithValue("@scriptNumber", scriptNumber);
-                    command.Parameters.AddWithValue("@requireMobile", requireMobile);
+                    setParameters(command);
                     connection.Open();
                     using (var reader = command.ExecuteReader())
                     {
@@ -73,13 +91,13 @@ namespace MELSAVEL.Common.Integration.Dispense
                         var row = new JObject();
                         for (int i = 0; i < reader.FieldCount; i++)
                             row[reader.GetName(i)] = reader.IsDBNull(i) ? null : JToken.FromObject(reader.GetValue(i));
-                        return row.ToObject<ScriptData>();
+                        return row.ToObject<T>();
                     }
                 }
             }
             catch (Exception ex)
             {
-                AppLogger.Error($"{DispenseProviderID} script lookup failed: {ex.Message}");
+                AppLogger.Error($"{DispenseProviderID} {what} lookup failed: {ex.Message}");
                 return null;
             }
         }

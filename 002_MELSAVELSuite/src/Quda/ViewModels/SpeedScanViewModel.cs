@@ -1,5 +1,6 @@
 using CommunityToolkit.Mvvm.Input;
 using MELSAVEL.Common.Models;
+using MELSAVEL.Common.SharedUI;
 using Quda.Models;
 using System;
 using System.Windows;
@@ -30,7 +31,11 @@ namespace Quda.ViewModels
 
         public string Message { get; set; }
 
+        /// <summary>Sends the message to the customer's mobile number, taken from the dispense record.</summary>
         public ICommand SendSMSCommand => new RelayCommand(() =>
-            Post(QudaCalls.SpeedScanSMS, new { Order.ScriptNumber, Order.DispenseCustomerID, Message }, "SMS sent"));
+        {
+            var customer = CustomerService.InsertOrUpdatePHFromDispenseID(Order.DispenseCustomerID, false, true, false);
+            Post(QudaCalls.SpeedScanSMS, new { Order.ScriptNumber, Order.DispenseCustomerID, customer?.CustomerID, customer?.Phone, Message }, "SMS sent");
+        });
     }
 }

@@ -1,6 +1,7 @@
 using MELSAVEL.Common.Integration.Dispense;
 using MELSAVEL.Common.Models;
 using MELSAVEL.Common.Settings;
+using MELSAVEL.Common.SharedUI.ViewModels;
 using MELSAVEL.IOC.Autofac;
 
 namespace MELSAVEL.Common.SharedUI.HelperClasses.Dispense
@@ -46,5 +47,8 @@ namespace MELSAVEL.Common.SharedUI.HelperClasses.Dispense
             if (provider == null) return null;
             return provider.GetScriptData(fixNumber ? FixDispenseScriptNumber(scriptNumber) : scriptNumber, requireMobile);
         }
+
+        /// <summary>The customer's record in the configured dispense system; null when there is none or it is not found.</summary>
+        public static CustomerViewModel GetCustomer(int dispenseCustomerID) => CurrentProvider()?.GetCustomer(dispenseCustomerID);
     }
 }
