@@ -76,6 +76,7 @@ namespace CylaNexBackend
         {
             BaseAddress = baseAddress.EndsWith("/") ? baseAddress : baseAddress + "/";
             listener.Prefixes.Add(BaseAddress);
+            if (BaseAddress.Contains("//localhost:")) listener.Prefixes.Add(BaseAddress.Replace("//localhost:", "//127.0.0.1:"));   // the host name is checked
         }
 
         public string BaseAddress { get; }
@@ -107,7 +108,7 @@ namespace CylaNexBackend
             {
                 HttpListenerContext context;
                 try { context = listener.GetContext(); }
-                catch (Exception) { return; }
+                catch (Exception) { continue; }   // the loop ends once the listener is stopped
                 ThreadPool.QueueUserWorkItem(_ => Serve(context));
             }
         }
@@ -132,7 +133,7 @@ namespace CylaNexBackend
                 var request = context.Request;
                 var text = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
                 var body = string.IsNullOrWhiteSpace(text) ? new JObject() : JToken.Parse(text);
-                var path = Uri.UnescapeDataString(request.Url.AbsolutePath.Substring(new Uri(BaseAddress).AbsolutePath.Length).Trim('/'));
+                var path = request.RawUrl.Split('?')[0].Substring(new Uri(BaseAddress).AbsolutePath.Length).Trim('/');   // still escaped
                 var auth = request.Headers["Authorization"];
                 lock (gate)
                 {
@@ -144,18 +145,26 @@ namespace CylaNexBackend
             {
                 reply = new Reply { Status = 500, Body = new { message = ex.Message } };
             }
-            var response = context.Response;
-            response.StatusCode = reply.Status;
-            response.ContentType = reply.ContentType;
-            var bytes = reply.Bytes ?? (reply.Body == null ? new byte[0] : Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reply.Body)));
-            response.ContentLength64 = bytes.Length;
-            response.OutputStream.Write(bytes, 0, bytes.Length);
-            response.Close();
+            try
+            {
+                var response = context.Response;
+                response.StatusCode = reply.Status;
+                response.ContentType = reply.ContentType;
+                var bytes = reply.Bytes ?? (reply.Body == null ? new byte[0] : Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reply.Body)));
+                response.ContentLength64 = bytes.Length;
+                response.OutputStream.Write(bytes, 0, bytes.Length);
+                response.Close();
+            }
+            catch (Exception)   // the caller went away: the server goes on
+            {
+                try { context.Response.Abort(); } catch (Exception) { }
+            }
         }
 
         private Reply Handle(string method, string path, JToken body, string password, ChemistRecord chemist)
         {
-            var parts = path.Split('/');
+            var parts = path.Split('/').Select(Uri.UnescapeDataString).ToArray();   // a parameter may hold an escaped '/'
+            path = string.Join("/", parts);
             var route = parts.Length > 1 ? parts[0] + "/" + parts[1] : path;
             var arg = parts.Length > 2 ? parts[2] : null;
             switch (route)
@@ -220,9 +229,12 @@ namespace CylaNexBackend
                     if (!Active(chemist, "prod_sms")) return Code(404);
                     if (chemist.Profile["SMSDedicatedNumber"] == null) chemist.Profile["SMSDedicatedNumber"] = "04" + random.Next(10000000, 100000000);
                     return Json(new { PhoneNumber = (string)chemist.Profile["SMSDedicatedNumber"] });
-                case "Chemist/InsertQuda": return Result(Active(chemist, "prod_quda"));
-                case "Chemist/InsertWebbit": return Result(Active(chemist, "prod_webbit"));
-                case "Chemist/InsertChemistMediDrop": return Result(Active(chemist, "prod_medidrop"));
+                case "Chemist/InsertQuda":
+                case "Chemist/InsertWebbit":
+                case "Chemist/InsertChemistMediDrop":   // the app is recorded with the referral code it was sold with
+                    if (!Active(chemist, route == "Chemist/InsertQuda" ? "prod_quda" : route == "Chemist/InsertWebbit" ? "prod_webbit" : "prod_medidrop")) return Result(false, "No subscription for this app.");
+                    chemist.Requests.Add(new JObject { ["request"] = route, ["body"] = body, ["at"] = DateTime.UtcNow });
+                    return Result(true);
                 case "License/Update": return Json(new { status = "Failure", message = "No terminals left on this subscription." });
                 case "License/Delete": return Result(true);   // no terminal is ever registered here
                 case "Stripe/GetSubscriptions":
@@ -316,6 +328,33 @@ namespace CylaNexBackend
                         Outbox.Add(new SentMessage { To = (string)staff["staffPhone"], Text = $"{body["sentBy"] ?? "Your pharmacy"} has invited you to LRNRX: {BaseAddress}lrnrx/{staff["LRNRXID"]}" });
                     }
                     return Result(true);
+                // The modules' writes the hub makes: one order, message or payment request into the list the dashboard reads.
+                case "Quda/Orders" when method == "PUT":
+                    Upsert(chemist, path, "OrderID", (JObject)body);
+                    return Result(true);
+                case "Quda/SpeedScanSMS":
+                case "HaloText/Messages":
+                {
+                    var customer = chemist.Customers.FirstOrDefault(c => route == "Quda/SpeedScanSMS" ? (int?)c["DispenseCustomerID"] == (int?)body["DispenseCustomerID"] : (int?)c["CustomerID"] == (int?)body["CustomerID"]);
+                    var phone = (string)body["Phone"] ?? (string)customer?["Phone"];
+                    if (string.IsNullOrEmpty(phone)) return Result(false, "No phone number for this customer.");
+                    Outbox.Add(new SentMessage { To = phone, Text = (string)body["Message"] });
+                    if (route == "HaloText/Messages")
+                        Upsert(chemist, "HaloText/Conversations", "CustomerID", new JObject { ["CustomerID"] = body["CustomerID"], ["FirstName"] = customer?["FirstName"], ["LastName"] = customer?["LastName"], ["Phone"] = phone, ["LastMessage"] = body["Message"], ["Date"] = DateTime.Now });
+                    return Result(true);
+                }
+                case "HaloPay/NewRequest":
+                {
+                    var customer = chemist.Customers.FirstOrDefault(c => (int?)c["CustomerID"] == (int?)body["CustomerID"]);
+                    var sent = Upsert(chemist, "HaloPay/Transactions", "TransactionID", new JObject { ["CustomerName"] = $"{customer?["FirstName"]} {customer?["LastName"]}".Trim(), ["Description"] = body["PaymentDescription"], ["Amount"] = body["Amount"], ["Status"] = "Requested", ["Date"] = DateTime.Now });
+                    if (!string.IsNullOrEmpty((string)body["Phone"])) Outbox.Add(new SentMessage { To = (string)body["Phone"], Text = $"Payment request: {body["PaymentDescription"]} ${body["Amount"]} {BaseAddress}halopay/{sent["TransactionID"]}" });
+                    return Result(true);
+                }
+                case "HaloPay/Transaction":
+                {
+                    var found = (chemist.Documents.TryGetValue("HaloPay/Transactions", out var list) ? list : new JArray()).FirstOrDefault(t => (string)t["TransactionID"] == arg);
+                    return found == null ? Code(404) : Json(found);
+                }
             }
             // A plain per-chemist document store for every other path (the modules' own endpoints).
             switch (method)
@@ -372,6 +411,18 @@ namespace CylaNexBackend
             foreach (var p in body.Properties().Where(p => p.Name != "staffID" && p.Name != "referralCode" && p.Value.Type != JTokenType.Null))
                 staff[p.Name] = p.Value;
             return Result(true, (string)staff["staffID"]);
+        }
+
+        /// <summary>Adds the item to the list stored at path (a new ID when it has none), or updates the one with its ID.</summary>
+        private JObject Upsert(ChemistRecord chemist, string path, string idField, JObject item)
+        {
+            if (!(chemist.Documents.TryGetValue(path, out var doc) && doc is JArray list)) chemist.Documents[path] = list = new JArray();
+            var id = (int?)item[idField] ?? 0;
+            var old = list.Children<JObject>().FirstOrDefault(o => id != 0 && (int?)o[idField] == id);
+            if (old != null) { old.Merge(item); return old; }
+            if (id == 0) item[idField] = NewId();
+            list.Add(item);
+            return item;
         }
 
         private static JObject PublicStaff(JObject staff)
