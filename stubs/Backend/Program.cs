@@ -2,8 +2,8 @@
 // CylaNexAPI). Serves only the endpoints the hub's client calls, keeping chemists, accounts, tokens,
 // staff, profile, dispense settings and documents in memory. Sign-in is plain; billing answers unpaid
 // (no payment method and no subscription unless a test sets them through SetPaymentMethod); the
-// terminal-licence endpoint always refuses. Any other GET path answers what was POSTed/PUT to it.
-// Start: CylaNexBackend.exe [port]   (default http://localhost:5080/), or in-process: new BackendServer(url).Start().
+// terminal-licence endpoint always refuses. The modules' writes go into the lists their dashboards read; any other GET path answers what was POSTed/PUT to it.
+// Start: CylaNexBackend.exe [port]   (default http://localhost:5080/, also answered on 127.0.0.1), or in-process: new BackendServer(url).Start().
 using System;
 using System.Collections.Generic;
 using System.IO;
