@@ -2,6 +2,7 @@ using System.Linq;
 using MELSAVEL.Common.Models;
 using MELSAVEL.Common.Models.Requests;
 using MELSAVEL.Common.Services;
+using MELSAVEL.Common.Settings;
 using MELSAVEL.Common.SharedUI.HelperClasses;
 using MELSAVEL.Common.SharedUI.ViewModels;
 using RestSharp;
@@ -36,6 +37,21 @@ namespace MELSAVEL.Tests.Backend
             Assert.False(string.IsNullOrEmpty(AccountContext.CurrentAccessToken));
             Assert.False(string.IsNullOrEmpty(AccountContext.CurrentRefreshToken));
             Assert.Contains(AccountContext.ListAll(), a => a.AccountKey == user);
+        }
+
+        [Fact]
+        public void RememberMe_DecidesWhetherTheNextStartSignsInByItself()
+        {
+            var saved = PHLocalSettings.RegistryLevel.autoLogin;
+            try
+            {
+                var (user, tac) = backend.SignUp();
+                Assert.True(CylaNexAPI.Login(new LoginDetails { userName = user, TAC = tac }, BackendFixture.Password, false));
+                Assert.False(PHLocalSettings.RegistryLevel.autoLogin);
+                backend.LoggedIn();
+                Assert.True(PHLocalSettings.RegistryLevel.autoLogin);
+            }
+            finally { PHLocalSettings.RegistryLevel.autoLogin = saved; }
         }
 
         [Fact]

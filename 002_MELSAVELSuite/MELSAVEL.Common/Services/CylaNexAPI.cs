@@ -27,12 +27,13 @@ namespace MELSAVEL.Common.Services
             public string chemistName { get; set; }
         }
 
-        /// <summary>Signs in; on success the account becomes the active one (kept in the token store when remember-me is set).</summary>
+        /// <summary>Signs in; on success the account becomes the active one (kept in the token store, and the next start signs in from it, when remember-me is set).</summary>
         public static bool Login(LoginDetails details, string password, bool autoLogin)
         {
             var tokens = SignIn(details, password);
             if (tokens == null) return false;
             AccountContext.SaveAccount(tokens.accountKey, tokens.chemistName, tokens.refreshToken, autoLogin);
+            PHLocalSettings.RegistryLevel.autoLogin = autoLogin;
             AccountContext.CurrentAccessToken = tokens.accessToken;
             return true;
         }
