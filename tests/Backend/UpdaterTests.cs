@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Text.RegularExpressions;
 using MELSAVEL.Common.Services;
+using MELSAVEL.Common.Settings;
 using Microsoft.Win32;
 using Xunit;
 
@@ -57,8 +58,13 @@ namespace MELSAVEL.Tests.Backend
 
             Assert.Equal(expected, launched != null);
             Assert.Equal(expected, exited);
+            Assert.Equal(!answer, PHLocalSettings.RegistryLevel.ForceUpdate);   // a declined update keeps the Update button
         }
 
-        public void Dispose() => backend.Server.ServeUpdate(null, null);
+        public void Dispose()
+        {
+            backend.Server.ServeUpdate(null, null);
+            PHLocalSettings.RegistryLevel.ForceUpdate = false;
+        }
     }
 }

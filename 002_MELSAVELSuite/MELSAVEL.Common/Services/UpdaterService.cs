@@ -23,7 +23,7 @@ namespace MELSAVEL.Common.Services
         private class LatestVersion { public string version { get; set; } }
 
         /// <param name="silent">install without asking the user</param>
-        /// <param name="force">install even when the latest version is not newer (the ForceUpdate button)</param>
+        /// <param name="force">install even when the latest version is not newer (the main window's Update button)</param>
         /// <param name="keepRunning">hand over without ending the hub (HaloPatch then waits for it to close)</param>
         public static void RunUpdateProcess(bool silent, bool force = false, bool keepRunning = false)
         {
@@ -36,13 +36,15 @@ namespace MELSAVEL.Common.Services
                     UpdLogger.Warning("No latest version from the backend");
                     return;
                 }
-                var forced = force || PHLocalSettings.RegistryLevel.ForceUpdate;
-                if (!forced && !IsNewer(latest, current))
+                if (!force && !IsNewer(latest, current))
                 {
                     UpdLogger.Info($"Hub is up to date ({current})");
+                    PHLocalSettings.RegistryLevel.ForceUpdate = false;
                     return;
                 }
-                if (!silent && !(AskUser?.Invoke($"Version {latest} of the CylaNex Hub is available (installed: {current}). Install it now? The Hub will restart.") ?? true))
+                // A declined update stays offered by the main window's Update button (ForceUpdate).
+                PHLocalSettings.RegistryLevel.ForceUpdate = !silent && !(AskUser?.Invoke($"Version {latest} of the CylaNex Hub is available (installed: {current}). Install it now? The Hub will restart.") ?? true);
+                if (PHLocalSettings.RegistryLevel.ForceUpdate)
                     return;
 
                 var bytes = CylaNexAPI.Client().DownloadData(new RestRequest(APICalls.UpdateCalls.Download + "/" + Uri.EscapeDataString(latest)));

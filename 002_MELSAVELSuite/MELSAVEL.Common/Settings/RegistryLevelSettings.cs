@@ -43,7 +43,7 @@ namespace MELSAVEL.Common.Settings
         public bool showChangeLog { get => GetBool(); set => Set(value); }
         public bool EnableLogging { get => GetBool(); set => Set(value); }
 
-        /// <summary>Set when an update must be installed; ForceUpdateChanged is raised when the value changes.</summary>
+        /// <summary>Set while a newer version the user declined waits (the main window then shows its Update button); ForceUpdateChanged is raised when the value changes.</summary>
         public bool ForceUpdate
         {
             get => GetBool();

@@ -78,7 +78,7 @@ namespace MELSAVEL.Common.SharedUI.Services
             await Task.Yield();
             try
             {
-                UpdaterService.RunUpdateProcess(false, true);
+                UpdaterService.RunUpdateProcess(true, true);   // already asked above
             }
             finally
             {
