@@ -122,6 +122,8 @@ namespace MELSAVEL.Suite.ViewModels
             TogLogIsEnabled = PHLocalSettings.RegistryLevel.EnableLogging;
             TogPopOutOrder = PHLocalSettings.RegistryLevel.PopOutOrder;
             TogPopOutSMS = PHLocalSettings.RegistryLevel.PopOutSMS;
+            TogSpeedScan = PHLocalSettings.RegistryLevel.speedScanOrder;
+            TogSpeedScanSMS = PHLocalSettings.RegistryLevel.speedScanSMS;
 
             TogPopOutHaloPay = PHLocalSettings.RegistryLevel.PopOutHaloPay;
             TogSpeedScanPaid = PHLocalSettings.RegistryLevel.SpeedScanPaid;
