@@ -12,10 +12,8 @@ namespace MELSAVEL.Common.SharedUI.Services
     {
         private static Action<AppNames, object> _restoreApp;
 
-        /// <summary>Also starts showing the apps' notifications (NotificationPopupService.Listen), once.</summary>
         public static void Initialise(Action<AppNames, object> restoreApp)
         {
-            if (_restoreApp == null) NotificationPopupService.Listen();
             _restoreApp = restoreApp;
         }
 

@@ -4,12 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using MELSAVEL.Common.Enums;
-using MELSAVEL.Common.Helper_Classes;
-using MELSAVEL.Common.ServiceHelpers.Logging;
-using MELSAVEL.Common.Services;
-using MELSAVEL.Common.Settings;
-using MELSAVEL.Common.SharedUI.Models.EventModels;
-using Newtonsoft.Json.Linq;
 
 namespace MELSAVEL.Common.SharedUI.Services
 {
@@ -24,40 +18,6 @@ namespace MELSAVEL.Common.SharedUI.Services
         public static void OnEventReceived_EvermedNotification(object sender, EventArgs e)
         {
             Show(AppNames.None, "Evermed", "You have a new Evermed notification.");
-        }
-
-        /// <summary>
-        /// Shows a pop-up for each "{App}.Notification" socket event (e.g. "HaloPay.Notification")
-        /// whose app's notifications are on in the terminal settings. The JSON payload holds the
-        /// message and the app's own data: TransactionID (HaloPay), the customer (HaloText),
-        /// ThreadID (a DocLink HubMed support reply).
-        /// </summary>
-        public static void Listen()
-        {
-            WebsocketService.EventReceived += (name, payload) =>
-            {
-                const string suffix = ".Notification";
-                if (name == null || !name.EndsWith(suffix) || !Enum.TryParse(name.Substring(0, name.Length - suffix.Length), out AppNames app))
-                    return;
-                var settings = PHLocalSettings.RegistryLevel;
-                if (app == AppNames.HaloPay && !settings.HaloPayNotifications || app == AppNames.HaloText && !settings.HaloTextNotifications
-                    || app == AppNames.DocLink && !settings.DocLinkConsultNotifications || app == AppNames.ZephyrClaims && !settings.ZephyrNotifications
-                    || app == AppNames.MediDrop && !settings.MediDropNotifications)
-                    return;
-                try
-                {
-                    var json = JObject.Parse(payload ?? "{}");
-                    object data = app == AppNames.HaloPay ? json.ToObject<TransactionEventData>()
-                        : app == AppNames.HaloText ? json.ToObject<ContactModel>()
-                        : app == AppNames.DocLink && json["ThreadID"] != null ? json.ToObject<HubMedSupportEventData>()
-                        : null;
-                    Show(app, app.GetDescription(), (string)json["message"], data);
-                }
-                catch (Exception ex)
-                {
-                    AppLogger.Error($"{name}: {ex.Message}");
-                }
-            };
         }
 
         public static void Show(AppNames app, string title, string message, object eventData = null)
