@@ -296,9 +296,10 @@ namespace CylaNexBackend
                     customer.Merge(body);
                     return Result(true);
                 }
-                case "Address/Search":   // the address look-up service is not here: it searches the addresses verified so far
-                    return Json(chemists.Select(c => c.Profile).Where(p => ((string)p["VerifiedFullAddress"] ?? "").IndexOf(arg ?? "", StringComparison.OrdinalIgnoreCase) >= 0)
-                        .Select(p => new { Latitude = p["Latitude"], Longitude = p["Longitude"], PlaceID = p["GooglePlaceID"], ValidatedFullAddress = p["VerifiedFullAddress"] }));
+                case "Address/Search":   // the address look-up service is not here: it searches the pharmacies' stored addresses
+                    return Json(chemists.Select(c => new { c.UserName, p = c.Profile, full = (string)c.Profile["VerifiedFullAddress"] ?? $"{c.Profile["address"]}, {c.Profile["suburb"]} {c.Profile["state"]} {c.Profile["postcode"]}" })
+                        .Where(x => x.full.IndexOf(arg ?? "", StringComparison.OrdinalIgnoreCase) >= 0)
+                        .Select(x => new { Latitude = x.p["Latitude"], Longitude = x.p["Longitude"], PlaceID = (string)x.p["GooglePlaceID"] ?? "place-" + x.UserName, ValidatedFullAddress = x.full }));
                 case "Ping/RequestReviewLink":
                 case "Ping/RequestAppInfo":
                 case "Ping/HaloPaySetup":
@@ -325,7 +326,7 @@ namespace CylaNexBackend
                         var staff = chemist.Staff.FirstOrDefault(s => (int)s["staffID"] == id);
                         if (staff == null || string.IsNullOrEmpty((string)staff["staffPhone"])) return Result(false, $"Staff {id} has no phone number.");
                         if (staff["LRNRXID"] == null || staff["LRNRXID"].Type == JTokenType.Null) staff["LRNRXID"] = NewId();
-                        Outbox.Add(new SentMessage { To = (string)staff["staffPhone"], Text = $"{body["sentBy"] ?? "Your pharmacy"} has invited you to LRNRX: {BaseAddress}lrnrx/{staff["LRNRXID"]}" });
+                        Outbox.Add(new SentMessage { To = (string)staff["staffPhone"], Text = $"{(string)body["sentBy"] ?? "Your pharmacy"} has invited you to LRNRX: {BaseAddress}lrnrx/{staff["LRNRXID"]}" });
                     }
                     return Result(true);
                 // The modules' writes the hub makes: one order, message or payment request into the list the dashboard reads.

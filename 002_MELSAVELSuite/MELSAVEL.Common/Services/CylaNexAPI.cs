@@ -44,11 +44,14 @@ namespace MELSAVEL.Common.Services
             var tokens = SignIn(details, password);
             if (tokens == null) return false;
             var activeKey = AccountContext.CurrentAccountKey;
+            var activeName = AccountContext.CurrentChemistName;
+            var activeRefresh = AccountContext.CurrentRefreshToken;
             var activeToken = AccountContext.CurrentAccessToken;
             AccountContext.SaveAccount(tokens.accountKey, tokens.chemistName, tokens.refreshToken, true);
             if (!string.IsNullOrEmpty(activeKey))
             {
-                AccountContext.SwitchActiveByKey(activeKey);
+                // The store that was active stays active, remembered or not.
+                AccountContext.SetActive(activeKey, activeName, activeRefresh);
                 AccountContext.CurrentAccessToken = activeToken;
             }
             else

@@ -51,7 +51,7 @@ namespace MELSAVEL.Suite.HelperClasses
 
             // Any status other than Success is read as having no terminals left, including a
             // failed call.
-            if (y.status == ResponseStatusEnum.Success)
+            if (y?.status == ResponseStatusEnum.Success)
             {
                 return true;
             }
