@@ -59,25 +59,13 @@ namespace MELSAVEL.Suite
         }
 
         /// <summary>
-        /// Reloads the chemist's data and rebuilds the tiles; AppInitiatorService refreshes each open
-        /// web app (restarting a dead one) on the way. Runs in the background; errors are logged.
+        /// Reloads the chemist's data and rebuilds the tiles (RefreshSubs); AppInitiatorService
+        /// refreshes each open web app (restarting a dead one) on the way.
         /// </summary>
-        public static async void RefreshHubAndWebApps()
+        public static void RefreshHubAndWebApps()
         {
-            try
-            {
-                var tiles = await Task.Run(() =>
-                {
-                    ChemistServices.RefreshChemistData(false);
-                    return AppInitiatorService.InitialiseApps();
-                });
-                MainVM?.SetApplicationTiles(tiles);
-                BroadcastFeatureFlagUpdates();
-            }
-            catch (Exception ex)
-            {
-                AppLogger.Error("Refreshing the hub and web apps failed: " + ex.Message);
-            }
+            RefreshSubs.Refresh();
+            BroadcastFeatureFlagUpdates();
         }
 
         public static void BroadcastFeatureFlagUpdates()
