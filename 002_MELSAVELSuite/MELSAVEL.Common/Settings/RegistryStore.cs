@@ -37,11 +37,5 @@ namespace MELSAVEL.Common.Settings
             using (var key = Registry.CurrentUser.CreateSubKey(_path))
                 key.SetValue(name, value?.ToString() ?? string.Empty, RegistryValueKind.String);
         }
-
-        internal void Delete(string name)
-        {
-            using (var key = Registry.CurrentUser.OpenSubKey(_path, true))
-                key?.DeleteValue(name, false);
-        }
     }
 }
