@@ -8,16 +8,10 @@ namespace MELSAVEL.Suite
     /// </summary>
     public partial class PHDashboard : UserControl
     {
-        /// <summary>
-        /// Public so that PHSubWindows can refresh its visibilities (RefreshUI,
-        /// UpdateFeatureFlagVisibilities, UpdateStartUpApp).
-        /// </summary>
-        public PHDashboardViewModel viewModel;
-
         public PHDashboard()
         {
             InitializeComponent();
-            DataContext = viewModel = new PHDashboardViewModel();
+            DataContext = new PHDashboardViewModel();
         }
     }
 }
