@@ -40,7 +40,6 @@ namespace CylaNexBackend
         public JObject Profile = new JObject();
         public List<JObject> Staff = new List<JObject>();
         public List<JObject> Customers = new List<JObject>();
-        public List<JObject> Requests = new List<JObject>();
         public Dictionary<string, bool> Subscriptions = new Dictionary<string, bool>();   // product -> active
         public bool PaymentMethod;
         public int DispenseType;
@@ -231,9 +230,8 @@ namespace CylaNexBackend
                     return Json(new { PhoneNumber = (string)chemist.Profile["SMSDedicatedNumber"] });
                 case "Chemist/InsertQuda":
                 case "Chemist/InsertWebbit":
-                case "Chemist/InsertChemistMediDrop":   // the app is recorded with the referral code it was sold with
+                case "Chemist/InsertChemistMediDrop":
                     if (!Active(chemist, route == "Chemist/InsertQuda" ? "prod_quda" : route == "Chemist/InsertWebbit" ? "prod_webbit" : "prod_medidrop")) return Result(false, "No subscription for this app.");
-                    chemist.Requests.Add(new JObject { ["request"] = route, ["body"] = body, ["at"] = DateTime.UtcNow });
                     return Result(true);
                 case "License/Update": return Json(new { status = "Failure", message = "No terminals left on this subscription." });
                 case "License/Delete": return Result(true);   // no terminal is ever registered here
@@ -304,7 +302,6 @@ namespace CylaNexBackend
                 case "Ping/RequestAppInfo":
                 case "Ping/HaloPaySetup":
                 case "Ping/DedicatedNumberCancel":
-                    chemist.Requests.Add(new JObject { ["request"] = route, ["body"] = body, ["at"] = DateTime.UtcNow });
                     if (route == "Ping/DedicatedNumberCancel")
                     {
                         if (chemist.Subscriptions.ContainsKey("prod_sms")) chemist.Subscriptions["prod_sms"] = false;
