@@ -3,7 +3,7 @@
 // staff, profile, dispense settings and documents in memory. Sign-in is plain; billing answers unpaid
 // (no payment method and no subscription unless a test sets them through SetPaymentMethod); the
 // terminal-licence endpoint always refuses. The modules' writes go into the lists their dashboards read; any other GET path answers what was POSTed/PUT to it.
-// Start: CylaNexBackend.exe [port]   (default http://localhost:5080/, also answered on 127.0.0.1), or in-process: new BackendServer(url).Start().
+// Start: CylaNexBackend.exe [port [version exe]]   (default http://localhost:5080/, also answered on 127.0.0.1; version and exe: the update it offers), or in-process: new BackendServer(url).Start().
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,6 +24,7 @@ namespace CylaNexBackend
             using (var server = new BackendServer($"http://localhost:{port}/"))
             {
                 server.Start();
+                if (args.Length > 2) server.ServeUpdate(args[1], File.ReadAllBytes(args[2]));
                 Console.WriteLine($"CylaNex backend stand-in listening on {server.BaseAddress} (Ctrl+C to stop)");
                 var stop = new ManualResetEvent(false);
                 Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
