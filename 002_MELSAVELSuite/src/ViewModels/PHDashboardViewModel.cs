@@ -220,7 +220,7 @@ namespace MELSAVEL.Suite.ViewModels
 
             if (result == MessageBoxResult.Yes)
             {
-                string macAddress = MELSAVEL.Common.SharedUI.HelperClasses.Utility.GetMacAddress().ToString();
+                string macAddress = MELSAVEL.Suite.HelperClasses.SuiteClasses.GetMacAddress().ToString();
                 DeregisterTerminal terminal = new DeregisterTerminal()
                 {
                     MAC = macAddress
