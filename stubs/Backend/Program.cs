@@ -1,8 +1,9 @@
 // Stand-in for the CylaNex Hub's backend server (the REST API behind MELSAVEL.Common's ApiService /
 // CylaNexAPI). Serves only the endpoints the hub's client calls, keeping chemists, accounts, tokens,
-// staff, profile, dispense settings and documents in memory. Sign-in is plain; billing answers unpaid
+// staff, profile, customers (with the dispense records' names and phones the hub sends), dispense settings and documents in memory. Sign-in is plain; billing answers unpaid
 // (no payment method and no subscription unless a test sets them through SetPaymentMethod); the
 // terminal-licence endpoint always refuses. The modules' writes go into the lists their dashboards read; any other GET path answers what was POSTed/PUT to it.
+// The review link it hands out (<base>phlink/<user>) redirects to the review page of the place ID stored by then (404 until one is).
 // Start: CylaNexBackend.exe [port [version exe]]   (default http://localhost:5080/, also answered on 127.0.0.1; version and exe: the update it offers), or in-process: new BackendServer(url).Start().
 using System;
 using System.Collections.Generic;
@@ -69,7 +70,7 @@ namespace CylaNexBackend
         { { 2, "prod_quda" }, { 6, "prod_webbit" }, { 9, "prod_medidrop" }, { 5, "prod_halopay" }, { 4, "prod_sms" } };
         private static readonly Dictionary<string, string> ProductFlags = new Dictionary<string, string>
         { { "prod_quda", "UseQuda" }, { "prod_webbit", "UseWebbit" }, { "prod_medidrop", "UseMediDrop" }, { "prod_halopay", "UseHaloPay" }, { "prod_sms", "UseHaloText" } };
-        private static readonly string[] ProfileFlags = { "UseWebbitLite", "UseZephyr", "UseHaloExpire", "UseHaloHire", "UseMedSync", "UseChemLink", "UseDocLink" };
+        private static readonly string[] ProfileFlags = { "UseWebbitLite", "UseZephyr", "UseHaloExpire", "UseHaloHire", "UseMedSync", "UseChemLink", "UseDocLink", "UseLRNRX" };
         private static readonly Dictionary<string, double> Coupons = new Dictionary<string, double> { { "YearlySub", 10 }, { "OMGQudaIsAmazing", 20 } };
 
         public BackendServer(string baseAddress = "http://localhost:5080/")
@@ -119,6 +120,7 @@ namespace CylaNexBackend
             public object Body;
             public byte[] Bytes;
             public string ContentType = "application/json";
+            public string Location;
         }
 
         private static Reply Json(object body) => new Reply { Body = body };
@@ -150,6 +152,7 @@ namespace CylaNexBackend
                 var response = context.Response;
                 response.StatusCode = reply.Status;
                 response.ContentType = reply.ContentType;
+                if (reply.Location != null) response.RedirectLocation = reply.Location;
                 var bytes = reply.Bytes ?? (reply.Body == null ? new byte[0] : Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reply.Body)));
                 response.ContentLength64 = bytes.Length;
                 response.OutputStream.Write(bytes, 0, bytes.Length);
@@ -167,6 +170,11 @@ namespace CylaNexBackend
             path = string.Join("/", parts);
             var route = parts.Length > 1 ? parts[0] + "/" + parts[1] : path;
             var arg = parts.Length > 2 ? parts[2] : null;
+            if (parts.Length == 2 && parts[0] == "phlink")   // the review link: the review page of the place ID stored by now
+            {
+                var place = (string)Find(parts[1])?.Profile["GooglePlaceID"];
+                return string.IsNullOrEmpty(place) ? Code(404) : new Reply { Status = 302, Location = "https://search.google.com/local/writereview?placeid=" + Uri.EscapeDataString(place) };
+            }
             switch (route)
             {
                 case "Auth/Login": return Login(body);
@@ -280,7 +288,15 @@ namespace CylaNexBackend
                 {
                     var id = (int?)body["DispenseCustomerID"];
                     var customer = chemist.Customers.FirstOrDefault(c => (int?)c["DispenseCustomerID"] == id);
-                    if (customer == null) chemist.Customers.Add(customer = new JObject { ["CustomerID"] = NewId(), ["DispenseCustomerID"] = id });
+                    var added = customer == null;
+                    if (added) chemist.Customers.Add(customer = new JObject { ["CustomerID"] = NewId(), ["DispenseCustomerID"] = id });
+                    // The dispense record's details: all of them on a new record, on an existing one only those the flags name.
+                    if (added || (bool?)body["updateName"] == true)
+                    {
+                        customer["FirstName"] = body["FirstName"];
+                        customer["LastName"] = body["LastName"];
+                    }
+                    if (added || (bool?)body["updatePhone"] == true) customer["Phone"] = body["Phone"];
                     return Json(customer);
                 }
                 case "Customer/Search":
@@ -309,9 +325,7 @@ namespace CylaNexBackend
                         chemist.Profile.Remove("SMSDedicatedNumber");
                     }
                     return Result(true);
-                case "Phlink/CreateGoogleReviewLink":
-                    var place = (string)chemist.Profile["GooglePlaceID"];
-                    return string.IsNullOrEmpty(place) ? Code(404) : Json("https://search.google.com/local/writereview?placeid=" + place);
+                case "Phlink/CreateGoogleReviewLink": return Json(BaseAddress + "phlink/" + Uri.EscapeDataString(chemist.UserName));
                 case "LRNRX/GetCourseProgress":
                     return Json(chemist.Staff.Where(s => (bool)s["active"] && s["LRNRXID"] != null).Select(s => new
                     {

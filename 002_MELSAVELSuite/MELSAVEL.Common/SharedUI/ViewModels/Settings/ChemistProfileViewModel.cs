@@ -1,10 +1,13 @@
 using MELSAVEL.Common.Enums;
+using MELSAVEL.Common.ViewModels.Base;
 
 namespace MELSAVEL.Common.SharedUI.ViewModels.Settings
 {
     /// <summary>The pharmacy profile as edited on the profile page (mapped from PHSettings.current.chemistProfile).</summary>
-    public class ChemistProfileViewModel
+    public class ChemistProfileViewModel : ViewModelBase
     {
+        private string googleReviewLink;
+
         public string chemistName { get; set; }
         public string chemSMSName { get; set; }
         public string address { get; set; }
@@ -20,6 +23,12 @@ namespace MELSAVEL.Common.SharedUI.ViewModels.Settings
         public double Latitude { get; set; }
         public double Longitude { get; set; }
         public string VerifiedFullAddress { get; set; }
-        public string GoogleReviewLink { get; set; }
+
+        /// <summary>Notifies its change: the profile page shows the link as soon as it is created.</summary>
+        public string GoogleReviewLink
+        {
+            get => googleReviewLink;
+            set => SetProperty(ref googleReviewLink, value);
+        }
     }
 }
