@@ -31,8 +31,8 @@ namespace MELSAVEL.Common
         public static bool QudaDisplayIcon => profile?.UseQuda == true;
         public static bool DocLinkDisplayIcon => profile?.UseDocLink == true;
         public static bool HaloTextDisplayIcon => profile?.UseHaloText == true;
-        // HaloPay also needs a payment provider, as its tile does (AppInitiatorService).
-        public static bool HaloPayDisplayIcon => profile?.UseHaloPay == true && profile.HaloPayProvider != PaymentProvider.None;
+        // HaloPay is enabled by the payment provider, as its tile is (AppInitiatorService).
+        public static bool HaloPayDisplayIcon => profile != null && profile.HaloPayProvider != PaymentProvider.None;
         public static bool WebbitDisplayIcon => profile?.UseWebbit == true;
         public static bool WebbitLiteDisplayIcon => profile?.UseWebbitLite == true;
         public static bool ZephyrDisplayIcon => profile?.UseZephyr == true;
@@ -80,7 +80,6 @@ namespace MELSAVEL.Common
         public bool UseQuda { get; set; }
         public bool UseDocLink { get; set; }
         public bool UseHaloText { get; set; }
-        public bool UseHaloPay { get; set; }
         public bool UseWebbit { get; set; }
         public bool UseWebbitLite { get; set; }
         public bool UseZephyr { get; set; }

@@ -1,9 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using MELSAVEL.Common;
+using MELSAVEL.Common.Enums;
 using MELSAVEL.Common.Model;
 using MELSAVEL.Common.Models;
 using MELSAVEL.Common.Models.Dispense;
+using MELSAVEL.Common.Models.Requests;
+using MELSAVEL.Common.Settings;
 using MELSAVEL.Common.Models.Stripe;
 using MELSAVEL.Common.SharedUI;
 using MELSAVEL.Common.SharedUI.Classes;
@@ -53,6 +56,7 @@ namespace MELSAVEL.Tests.Backend
             var user = backend.LoggedIn();
             Assert.True(ApiService.Update(Calls.Chemist.UpdateChemistDispenseSiteSettings, new UpdateDispenseSettingsRequest { DispenseType = 3, DispenseSiteSettingsJson = "{\"Server\":\"db1\"}" }).result);
             backend.Server.Chemist(user).DispenseLogin = new Newtonsoft.Json.Linq.JObject { ["dbUser"] = "disp", ["dbPass"] = "secret" };
+            Assert.True(ApiService.Update(Calls.Chemist.ProfileSettings, new ChemistProfileDetails_Update { theme = ThemeEnum.Christmas }).result);   // as the profile page saves it
             PHSettings.current = null;
             ChemistServices.LoadDispenseLogin = MELSAVEL.Suite.HelperClasses.SuiteClasses.getDispenseConfigs;   // as App wires it
 
@@ -65,6 +69,7 @@ namespace MELSAVEL.Tests.Backend
             Assert.Equal("{\"Server\":\"db1\"}", current.dispenseConnectionInfo.dispenseServiceSettingsJson);
             Assert.Equal("disp", current.dispenseConnectionInfo.CurrentLoginDetails.dbUser);
             Assert.Equal("secret", current.dispenseConnectionInfo.CurrentLoginDetails.dbPass);
+            Assert.Equal(ThemeEnum.Christmas, PHLocalSettings.RegistryLevel.Theme);
         }
 
         [Fact]

@@ -574,7 +574,7 @@ namespace MELSAVEL.Suite.Services
                 // attached.
                 dashboard = WebOrNative(PHSubWindows.MediDropWindow, AppNames.MediDrop, true, null);
                 PHSubWindows.MediDropWindow = dashboard;
-                mediDropTile = new ApplicationTileViewModel(AppNames.MediDrop, "Medidrop", "Deliveries", "/images/Icons/MediDrop_Icon.png", () => PHSubWindows.MediDropWindow ??= dashboard);
+                mediDropTile = new ApplicationTileViewModel(AppNames.MediDrop, "Medidrop", "Deliveries", "/images/Icons/MediDrop_Icon.png", () => PHSubWindows.MediDropWindow ??= dashboard, MediDrop.MediDropSettings.Current.DriverChatWarning);
                 PHAppTiles.MediDrop = mediDropTile;
                 MediDrop.MediDropSettings.Current.DriverChatWarningUpdated += PHAppTiles.MediDrop.OnEventReceived_UpdateWarning;
             });

@@ -4,6 +4,7 @@ using MELSAVEL.Common.Integration.Dispense;
 using MELSAVEL.Common.Models;
 using MELSAVEL.Common.Models.Requests;
 using MELSAVEL.Common.ServiceHelpers.Logging;
+using MELSAVEL.Common.Settings;
 using MELSAVEL.Common.SharedUI.Services;
 using RestSharp;
 
@@ -43,6 +44,7 @@ namespace MELSAVEL.Common.SharedUI.HelperClasses
             }
             if (data.staffData == null) data.staffData = new System.Collections.Generic.List<Staff>();
             PHSettings.current = data;
+            PHLocalSettings.RegistryLevel.Theme = data.chemistProfile.theme;   // the theme ThemeLoader and the loading screen read
             if (reloadLogin) LoadDispenseLogin?.Invoke(info.dispenseType);
         }
 

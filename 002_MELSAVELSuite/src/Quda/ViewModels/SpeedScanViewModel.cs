@@ -1,5 +1,6 @@
 using CommunityToolkit.Mvvm.Input;
 using MELSAVEL.Common.Models;
+using MELSAVEL.Common.Settings;
 using MELSAVEL.Common.SharedUI;
 using Quda.Models;
 using System;
@@ -22,7 +23,7 @@ namespace Quda.ViewModels
                 CustomerName = $"{script.firstName} {script.lastName}",
                 ItemName = script.itemName,
                 Price = script.ItemPrice,
-                Status = "Ordered",
+                Status = PHLocalSettings.RegistryLevel.SpeedScanPaid ? "Paid" : "Ordered",
                 OrderDate = DateTime.Now
             })
         {

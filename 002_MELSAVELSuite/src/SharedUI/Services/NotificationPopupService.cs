@@ -13,11 +13,12 @@ namespace MELSAVEL.Common.SharedUI.Services
     /// </summary>
     public static class NotificationPopupService
     {
-        private const int SecondsShown = 8;
+        // The chemist's NotificationWaitTime; 8 seconds while it is 0 or not loaded.
+        private static int SecondsShown => PHSettings.current?.chemistProfile?.NotificationWaitTime > 0 ? PHSettings.current.chemistProfile.NotificationWaitTime : 8;
 
         public static void OnEventReceived_EvermedNotification(object sender, EventArgs e)
         {
-            Show(AppNames.None, "Evermed", "You have a new Evermed notification.");
+            Show(AppNames.Hub, "Evermed", "You have a new Evermed notification.");
         }
 
         public static void Show(AppNames app, string title, string message, object eventData = null)

@@ -4,6 +4,7 @@ using HaloText.Services;
 using MELSAVEL.Common.Enums;
 using MELSAVEL.Common.Enums.DocLink_Enums;
 using MELSAVEL.Common.Helper_Classes;
+using MELSAVEL.Common.Interfaces;
 using MELSAVEL.Common.Models;
 using MELSAVEL.Common.Models.Requests;
 using MELSAVEL.Common.Models.Validators;
@@ -226,6 +227,7 @@ namespace MELSAVEL.Suite.ViewModels.Settings.Chemist_Profile
                 // Local settings are refreshed after a successful update so other screens see the
                 // saved profile.
                 await Task.Run(() => ChemistServices.RefreshChemistData(false));
+                AutofacServiceLocator.Instance.Resolve<IThemeLoader>().LoadTheme();
                 NotificationManagerServices.Notifier.SuccessPH("Pharmacy Details updated successfully.");
                 CloseWindow();
             }
