@@ -7,12 +7,14 @@ using MELSAVEL.Common.Models.PHAPI;
 using MELSAVEL.Common.Models.Requests;
 using MELSAVEL.Common.Services;
 using MELSAVEL.Common.Settings;
+using MELSAVEL.IOC.Autofac;
+using MELSAVEL.Suite.HelperClasses;
 using RestSharp;
 using Xunit;
 
 namespace MELSAVEL.Tests.Backend
 {
-    /// <summary>Starts the stand-in backend on a free port and points the hub's ApiBaseUrl setting at it.</summary>
+    /// <summary>Starts the stand-in backend on a free port, points the hub's ApiBaseUrl setting at it and builds the container as App does.</summary>
     public sealed class BackendFixture : IDisposable
     {
         public BackendServer Server { get; }
@@ -27,7 +29,13 @@ namespace MELSAVEL.Tests.Backend
             Server = new BackendServer($"http://localhost:{port}/");
             Server.Start();
             PHLocalSettings.RegistryLevel.ApiBaseUrl = Server.BaseAddress;
+            BuildContainerAsAppDoes();
         }
+
+        // As App builds it; the hub's own assembly is left out of the module scan, which would load
+        // its WPF types (absent under Mono).
+        public static void BuildContainerAsAppDoes() =>
+            AutofacServiceLocator.Initialize(ContainerConfig.RegisterDependencies, new[] { typeof(MELSAVEL.Common.SMS.ISMSProvider).Assembly });
 
         public const string Password = "Abcdefg1";
 

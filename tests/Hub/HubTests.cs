@@ -8,6 +8,11 @@ using MELSAVEL.Common.Integration.Dispense;
 using MELSAVEL.Common.IoC;
 using MELSAVEL.Common.Services;
 using MELSAVEL.Common.Services.Settings;
+using MELSAVEL.Common.Models.Dispense;
+using MELSAVEL.Common.SharedUI.HelperClasses;
+using MELSAVEL.Common.SharedUI.Services;
+using MELSAVEL.Dispense.FredClassic;
+using Newtonsoft.Json.Linq;
 using MELSAVEL.Common.SharedUI.Models.LRNRX.LRNRX_Responses;
 using MELSAVEL.IOC.Autofac;
 using MELSAVEL.Suite.HelperClasses;
@@ -29,15 +34,10 @@ namespace MELSAVEL.Tests.Hub
         private readonly BackendFixture backend;
         public HubTests(BackendFixture backend) { this.backend = backend; }
 
-        // As App builds it; the hub's own assembly is left out of the module scan, which would load
-        // its WPF types (absent under Mono).
-        private static void BuildContainerAsAppDoes() =>
-            AutofacServiceLocator.Initialize(ContainerConfig.RegisterDependencies, new[] { typeof(MELSAVEL.Common.SMS.ISMSProvider).Assembly });
-
         [Fact]
         public void Container_resolves_every_service_that_ContainerConfig_registers()
         {
-            BuildContainerAsAppDoes();
+            BackendFixture.BuildContainerAsAppDoes();
             PHSettings.current = new PHSettingsData();
             PHSettings.current.dispenseConnectionInfo.dispenseType = DispenseProviderIDs.Corum;
 
@@ -55,7 +55,7 @@ namespace MELSAVEL.Tests.Hub
         [Fact]
         public void Dispense_settings_service_saves_to_the_backend_and_reports_a_refusal()
         {
-            BuildContainerAsAppDoes();
+            BackendFixture.BuildContainerAsAppDoes();
             var user = backend.LoggedIn();
             var service = AutofacServiceLocator.Instance.Resolve<IDispenseSettingsService>();
 
@@ -69,6 +69,34 @@ namespace MELSAVEL.Tests.Hub
             Assert.False(refused.IsSuccessful);
             Assert.False(string.IsNullOrEmpty(refused.Response));
             Assert.Equal((int)DispenseProviderIDs.Fred, backend.Server.Chemist(user).DispenseType);
+        }
+
+        [Fact]
+        public void Store_switch_gives_the_dispense_provider_the_new_stores_settings_and_login()
+        {
+            ChemistServices.LoadDispenseLogin = SuiteClasses.getDispenseConfigs;   // as App wires it
+            string SetUpStore(string server)
+            {
+                var user = backend.LoggedIn();
+                ApiService.Update(MELSAVEL.Common.APICalls.Chemist.UpdateChemistDispenseSiteSettings, new UpdateDispenseSettingsRequest { DispenseType = (int)DispenseProviderIDs.Fred, DispenseSiteSettingsJson = "{\"ServerName\":\"" + server + "\",\"DispenseDatabase\":\"Fred\"}" });
+                backend.Server.Chemist(user).DispenseLogin = new JObject { ["dbUser"] = server + "-user", ["dbPass"] = "pw" };
+                return user;
+            }
+            void SwitchTo(string store, bool forceLoad)   // as MainViewModel switches
+            {
+                AccountContext.SwitchActiveByKey(store);
+                Assert.True(CylaNexAPI.RefreshToken());
+                ChemistServices.RefreshChemistData(forceLoad);
+            }
+            var first = SetUpStore("first-db");
+            var second = SetUpStore("second-db");
+            SwitchTo(first, true);
+            var provider = Assert.IsType<FredDispenseProvider>(AutofacServiceLocator.Instance.Resolve<IDispenseProvider>());
+            Assert.Equal("first-db", provider.Settings.ServerName);
+
+            SwitchTo(second, false);
+            Assert.Equal("second-db", provider.Settings.ServerName);
+            Assert.Equal("second-db-user", PHSettings.current.dispenseConnectionInfo.CurrentLoginDetails.dbUser);
         }
 
         [Fact]

@@ -17,6 +17,7 @@ using MELSAVEL.Common.SharedUI;
 using MELSAVEL.Common.SharedUI.Classes;
 using MELSAVEL.Common.SharedUI.Extensions;
 using MELSAVEL.Common.SharedUI.HelperClasses;
+using MELSAVEL.Common.SharedUI.HelperClasses.Dispense;
 using MELSAVEL.Common.SharedUI.Services;
 using MELSAVEL.Common.SharedUI.ViewModels;
 using MELSAVEL.Common.SharedUI.Views.PHWeb;
@@ -584,6 +585,9 @@ namespace MELSAVEL.Suite.ViewModels
                 var appTiles = await Task.Run(() =>
                 {
                     ChemistServices.RefreshChemistData(false);
+                    // The new store's dispense and DAA connections, checked as the boot checks them.
+                    DispenseQueries.checkDispenseConnection();
+                    DAAQueries.checkDAAConnection();
                     return AppInitiatorService.InitialiseApps(null);
                 });
 

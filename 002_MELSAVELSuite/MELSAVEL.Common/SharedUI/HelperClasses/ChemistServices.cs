@@ -3,8 +3,10 @@ using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.Integration.Dispense;
 using MELSAVEL.Common.Models;
 using MELSAVEL.Common.Models.Requests;
+using MELSAVEL.Common.Services;
 using MELSAVEL.Common.ServiceHelpers.Logging;
 using MELSAVEL.Common.Settings;
+using MELSAVEL.Common.SharedUI.HelperClasses.Dispense;
 using MELSAVEL.Common.SharedUI.Services;
 using RestSharp;
 
@@ -15,12 +17,15 @@ namespace MELSAVEL.Common.SharedUI.HelperClasses
         /// <summary>Loads the dispense system's database login into PHSettings.current (the hub sets it to SuiteClasses.getDispenseConfigs).</summary>
         public static Action<DispenseProviderIDs> LoadDispenseLogin { get; set; }
 
+        // The account whose data PHSettings.current holds.
+        private static string loadedAccountKey;
+
         /// <summary>
         /// Loads the chemist's data into PHSettings.current: profile (with the app flags that follow
         /// the subscriptions), staff and dispense connection info. The dispense system's login
-        /// details are loaded when forceLoad is set or the dispense system changed; otherwise the
-        /// cached ones are kept. A failed load throws when forced or nothing is loaded yet, else
-        /// the current data stays.
+        /// details are loaded, and the dispense provider takes the site settings, when forceLoad is set
+        /// or the active account (store) or its dispense system changed; otherwise the cached ones are
+        /// kept. A failed load throws when forced or nothing is loaded yet, else the current data stays.
         /// </summary>
         public static void RefreshChemistData(bool forceLoad = true)
         {
@@ -34,9 +39,9 @@ namespace MELSAVEL.Common.SharedUI.HelperClasses
             }
             var info = data.dispenseConnectionInfo;
             var oldInfo = previous?.dispenseConnectionInfo;
-            // The dispense database login is loaded apart (LoadDispenseLogin); an unforced refresh keeps
-            // the one already loaded while the dispense system stays the same.
-            bool reloadLogin = forceLoad || oldInfo?.CurrentLoginDetails == null || oldInfo.dispenseType != info.dispenseType;
+            // The dispense database login is loaded apart (LoadDispenseLogin); an unforced refresh of the
+            // same store keeps the one already loaded while the dispense system stays the same.
+            bool reloadLogin = forceLoad || loadedAccountKey != AccountContext.CurrentAccountKey || oldInfo?.CurrentLoginDetails == null || oldInfo.dispenseType != info.dispenseType;
             if (!reloadLogin)
             {
                 info.CurrentLoginDetails = oldInfo.CurrentLoginDetails;
@@ -44,8 +49,12 @@ namespace MELSAVEL.Common.SharedUI.HelperClasses
             }
             if (data.staffData == null) data.staffData = new System.Collections.Generic.List<Staff>();
             PHSettings.current = data;
+            loadedAccountKey = AccountContext.CurrentAccountKey;
             PHLocalSettings.RegistryLevel.Theme = data.chemistProfile.theme;   // the theme ThemeLoader and the loading screen read
-            if (reloadLogin) LoadDispenseLogin?.Invoke(info.dispenseType);
+            if (!reloadLogin) return;
+            LoadDispenseLogin?.Invoke(info.dispenseType);
+            // The providers are single instances: the active one takes this store's site settings.
+            DispenseQueries.CurrentProvider()?.UpdateSiteSettings(info.dispenseServiceSettingsJson);
         }
 
         /// <summary>Saves the verified (Google) address of the pharmacy; throws when the backend refuses.</summary>
