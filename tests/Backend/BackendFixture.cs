@@ -14,10 +14,14 @@ using Xunit;
 
 namespace MELSAVEL.Tests.Backend
 {
-    /// <summary>Starts the stand-in backend on a free port, points the hub's ApiBaseUrl setting at it and builds the container as App does.</summary>
+    /// <summary>
+    /// Starts the stand-in backend on a free port, points the hub's ApiBaseUrl setting at it and builds
+    /// the container as App does; at the end the user's settings and accounts are put back.
+    /// </summary>
     public sealed class BackendFixture : IDisposable
     {
         public BackendServer Server { get; }
+        private readonly SavedSettings savedSettings = new SavedSettings();
         private int count;
 
         public BackendFixture()
@@ -61,7 +65,11 @@ namespace MELSAVEL.Tests.Backend
             return user;
         }
 
-        public void Dispose() => Server.Dispose();
+        public void Dispose()
+        {
+            Server.Dispose();
+            savedSettings.Dispose();
+        }
     }
 
     [CollectionDefinition("Backend")]

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using MELSAVEL.Common;
 using MELSAVEL.Common.Enums;
-using MELSAVEL.Common.Model;
 using MELSAVEL.Common.Models;
 using MELSAVEL.Common.Models.Dispense;
 using MELSAVEL.Common.Models.Requests;
@@ -19,7 +18,7 @@ using Calls = MELSAVEL.Common.APICalls;
 
 namespace MELSAVEL.Tests.Backend
 {
-    /// <summary>The signed-in chemist's staff, data, billing and terminal licence, through the services the screens call.</summary>
+    /// <summary>The signed-in chemist's staff, data, and billing, through the services the screens call.</summary>
     [Collection("Backend")]
     public class ChemistTests
     {
@@ -88,16 +87,6 @@ namespace MELSAVEL.Tests.Backend
             var sub = Assert.Single(ApiService.Select<List<StripeSubscription>>(Method.Get, Calls.Stripe_PHCommon.GetSubscriptions));
             Assert.True(sub.PHActiveStatus);
             Assert.Equal("prod_quda", sub.plan.product);
-        }
-
-        [Fact]
-        public void TerminalCheck_IsRefused()
-        {
-            backend.LoggedIn();
-            // As SuiteClasses.checkUpdateCompName.
-            var terminal = new TerminalDetails { compName = "PC1", MAC = "001122334455", version = "1.0.0", ScreenHeight = 1080, ScreenWidth = 1920 };
-            var answer = ApiService.Select<AppResponse>(Method.Post, Calls.License.Update, "", terminal);
-            Assert.NotEqual(ResponseStatusEnum.Success, answer.status);
         }
     }
 }

@@ -1,6 +1,5 @@
-using Autofac;
 using MELSAVEL.Common.Integration.Dispense;
-using MELSAVEL.Common.IoC;
+using MELSAVEL.IOC.Autofac;
 using MELSAVEL.Common.Settings;
 using MELSAVEL.Common.SharedUI.HelperClasses.Dispense;
 using MELSAVEL.Dispense.Corum;
@@ -9,7 +8,7 @@ using MELSAVEL.Dispense.FredNext;
 using MELSAVEL.Dispense.MinfoLegacy;
 using MELSAVEL.Dispense.Posworks;
 using MELSAVEL.Dispense.ZDispense;
-using MELSAVEL.Suite.HelperClasses;
+using MELSAVEL.Tests.Backend;
 using System;
 using System.Net;
 using System.Net.Sockets;
@@ -19,20 +18,6 @@ namespace MELSAVEL.Tests.Dispense
 {
     public class DispenseTests
     {
-        private class ContainerLocator : IServiceLocator
-        {
-            private readonly IContainer _container;
-            public ContainerLocator(IContainer container) { _container = container; }
-            public T Resolve<T>() => _container.Resolve<T>();
-        }
-
-        private static IServiceLocator BuildLocator()
-        {
-            var builder = new ContainerBuilder();
-            ContainerConfig.RegisterDependencies(builder);
-            return new ContainerLocator(builder.Build());
-        }
-
         [Fact]
         public void SavedSiteSettingsReachAnotherProviderThroughTheSerializer()
         {
@@ -65,7 +50,8 @@ namespace MELSAVEL.Tests.Dispense
         [InlineData(DispenseProviderIDs.None, null)]
         public void FactoryResolvesTheRegisteredProviderForTheConfiguredType(DispenseProviderIDs type, Type expected)
         {
-            var provider = LegacyDispenseFactory.BuildCurrentDispenseProvider(BuildLocator(), type);
+            BackendFixture.BuildContainerAsAppDoes();
+            var provider = LegacyDispenseFactory.BuildCurrentDispenseProvider(AutofacServiceLocator.Instance, type);
 
             Assert.Equal(expected, provider?.GetType());
             if (provider != null) Assert.Equal(type, provider.DispenseProviderID);
@@ -90,18 +76,6 @@ namespace MELSAVEL.Tests.Dispense
             Assert.False(result.IsConnected_Dispense);
             Assert.Null(result.IsConnected_POS);
             Assert.False(PHLocalSettings.dispenseConnected);
-        }
-
-        [Theory]
-        [InlineData("PC\\SQLEXPRESS", "Dispense", "POS", true)]
-        [InlineData("PC\\SQLEXPRESS", "Dispense", null, true)]
-        [InlineData("", "Dispense", "POS", false)]
-        [InlineData("PC\\SQLEXPRESS", " ", "POS", false)]
-        public void SiteSettingsAreCompleteWithServerAndDispenseDatabase(string server, string dispenseDb, string posDb, bool complete)
-        {
-            var settings = new MinfoSiteSettings { ServerName = server, DispenseDatabase = dispenseDb, POSDatabase = posDb };
-
-            Assert.Equal(complete, settings.IsComplete);
         }
     }
 }

@@ -11,6 +11,7 @@ namespace MELSAVEL.Tests.HaloPatch
     {
         private readonly string _root = Path.Combine(Path.GetTempPath(), "halopatch-" + Guid.NewGuid().ToString("N"));
         private readonly string _install;
+        private readonly SavedSettings _savedSettings = new SavedSettings();   // HaloPatch writes Version
 
         public HaloPatchTests()
         {
@@ -20,7 +21,11 @@ namespace MELSAVEL.Tests.HaloPatch
             File.Copy(built, Path.Combine(_install, "HaloPatch.exe"));
         }
 
-        public void Dispose() => Directory.Delete(_root, true);
+        public void Dispose()
+        {
+            Directory.Delete(_root, true);
+            _savedSettings.Dispose();
+        }
 
         private int RunPatch(params string[] args)
         {

@@ -27,7 +27,7 @@ using Xunit;
 
 namespace MELSAVEL.Tests.Hub
 {
-    /// <summary>The hub's own first-commit code, joined as App joins it, on paths that touch no WPF type.</summary>
+    /// <summary>The hub's own code, joined as App joins it, on paths that touch no WPF type.</summary>
     [Collection("Backend")]
     public class HubTests
     {
