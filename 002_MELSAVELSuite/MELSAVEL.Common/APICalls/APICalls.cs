@@ -1,8 +1,18 @@
 namespace MELSAVEL.Common.APICalls
 {
     // Endpoint names of the hub's backend, relative to the base address (registry value ApiBaseUrl).
-    public static class AuthCalls { public const string Login = "Auth/Login"; public const string Refresh = "Auth/Refresh"; }
-    public static class License { public const string Update = "License/Update"; public const string Delete = "License/Delete"; }
+    public static class AuthCalls
+    {
+        public const string Login = "Auth/Login";
+        public const string Refresh = "Auth/Refresh";
+    }
+
+    public static class License
+    {
+        public const string Update = "License/Update";
+        public const string Delete = "License/Delete";
+    }
+
     public static class Chemist
     {
         public const string GetChemistData = "Chemist/GetChemistData";
@@ -18,6 +28,7 @@ namespace MELSAVEL.Common.APICalls
         public const string SendEmailCode = "Chemist/SendEmailCode";
         public const string ValidateEmail = "Chemist/ValidateEmail";
     }
+
     public static class Stripe_PHCommon
     {
         public const string GetSubscriptions = "Stripe/GetSubscriptions";
@@ -31,8 +42,18 @@ namespace MELSAVEL.Common.APICalls
         public const string CreateSubscription = "Stripe/CreateSubscription";
         public const string CreateSMSSubscription = "Stripe/CreateSMSSubscription";
     }
-    public static class Register { public const string Insert = "Register/Insert"; }
-    public static class Password { public const string ValidateToken = "Password/ValidateToken"; public const string Reset = "Password/Reset"; }
+
+    public static class Register
+    {
+        public const string Insert = "Register/Insert";
+    }
+
+    public static class Password
+    {
+        public const string ValidateToken = "Password/ValidateToken";
+        public const string Reset = "Password/Reset";
+    }
+
     public static class StaffCalls
     {
         public const string GetList = "Staff/GetList";
@@ -40,14 +61,24 @@ namespace MELSAVEL.Common.APICalls
         public const string ValidateStaffCode = "Staff/ValidateStaffCode";
         public const string Save = "Staff/Save";
     }
-    public static class Search_Quda { public const string ScriptNumberSearch = "Quda/ScriptNumberSearch"; }
+
+    public static class Search_Quda
+    {
+        public const string ScriptNumberSearch = "Quda/ScriptNumberSearch";
+    }
+
     public static class CustomerCalls
     {
         public const string InsertOrUpdateFromDispense = "Customer/InsertOrUpdateFromDispense";
         public const string Search = "Customer/Search";
         public const string Update = "Customer/Update";
     }
-    public static class AddressCalls { public const string Search = "Address/Search"; }
+
+    public static class AddressCalls
+    {
+        public const string Search = "Address/Search";
+    }
+
     public static class PingCalls
     {
         public const string RequestReviewLink = "Ping/RequestReviewLink";
@@ -55,8 +86,17 @@ namespace MELSAVEL.Common.APICalls
         public const string RequestAppInfo = "Ping/RequestAppInfo";
         public const string HaloPaySetup = "Ping/HaloPaySetup";
     }
-    public static class PhlinkCalls { public const string CreateGoogleReviewLink = "Phlink/CreateGoogleReviewLink"; }
-    public static class HalaxyCalls { public const string InsertPatient = "Halaxy/InsertPatient"; }
+
+    public static class PhlinkCalls
+    {
+        public const string CreateGoogleReviewLink = "Phlink/CreateGoogleReviewLink";
+    }
+
+    public static class HalaxyCalls
+    {
+        public const string InsertPatient = "Halaxy/InsertPatient";
+    }
+
     public static class LRNRXCalls
     {
         public const string GetCourses = "LRNRX/GetCourses";
@@ -65,5 +105,10 @@ namespace MELSAVEL.Common.APICalls
         public const string GetCourseProgress = "LRNRX/GetCourseProgress";
         public const string SendStaffSetupMessages = "LRNRX/SendStaffSetupMessages";
     }
-    public static class UpdateCalls { public const string Latest = "Updates/Latest"; public const string Download = "Updates/Download"; }
+
+    public static class UpdateCalls
+    {
+        public const string Latest = "Updates/Latest";
+        public const string Download = "Updates/Download";
+    }
 }

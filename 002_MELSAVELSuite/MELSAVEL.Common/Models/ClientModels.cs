@@ -1,8 +1,17 @@
 namespace MELSAVEL.Common.Models
 {
     // The plain data the backend client sends and receives.
-    public class LoadingPhrase { public string PhraseText { get; set; } }
-    public class LoginDetails { public string userName { get; set; } public string TAC { get; set; } }
+    public class LoadingPhrase
+    {
+        public string PhraseText { get; set; }
+    }
+
+    public class LoginDetails
+    {
+        public string userName { get; set; }
+        public string TAC { get; set; }
+    }
+
     public class TerminalDetails
     {
         public string compName { get; set; }
@@ -11,6 +20,7 @@ namespace MELSAVEL.Common.Models
         public double ScreenHeight { get; set; }
         public double ScreenWidth { get; set; }
     }
+
     public class DispenseSystems
     {
         public string dbUser { get; set; }
@@ -18,8 +28,18 @@ namespace MELSAVEL.Common.Models
         public string dbTestPass { get; set; }
         public string serviceSettingsJson { get; set; }
     }
-    public class DeregisterTerminal { public string MAC { get; set; } }
-    public class APICallResult { public bool result { get; set; } public string message { get; set; } }
+
+    public class DeregisterTerminal
+    {
+        public string MAC { get; set; }
+    }
+
+    public class APICallResult
+    {
+        public bool result { get; set; }
+        public string message { get; set; }
+    }
+
     public class ScriptData
     {
         public int? DispenseCustomerID { get; set; }

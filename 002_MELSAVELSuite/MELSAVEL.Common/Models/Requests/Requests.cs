@@ -3,8 +3,17 @@ using MELSAVEL.Common.Enums;
 namespace MELSAVEL.Common.Models.Requests
 {
     // Request bodies sent to the backend.
-    public class PasswordUpdate { public string email { get; set; } public string token { get; set; } }
-    public class EmailCodeRequest { public string email { get; set; } }
+    public class PasswordUpdate
+    {
+        public string email { get; set; }
+        public string token { get; set; }
+    }
+
+    public class EmailCodeRequest
+    {
+        public string email { get; set; }
+    }
+
     public class ChemistProfileDetails_Insert
     {
         public string userName { get; set; }
@@ -19,6 +28,7 @@ namespace MELSAVEL.Common.Models.Requests
         public string billingEmail { get; set; }
         public string stripeCusID { get; set; }
     }
+
     public class ChemistProfileDetails_Update
     {
         public string chemistName { get; set; }
@@ -38,6 +48,7 @@ namespace MELSAVEL.Common.Models.Requests
         public string email { get; set; }
         public string phone { get; set; }
     }
+
     public class ChemistVerifiedAddress_Update
     {
         public double Latitude { get; set; }
@@ -45,7 +56,13 @@ namespace MELSAVEL.Common.Models.Requests
         public string GooglePlaceID { get; set; }
         public string VerifiedFullAddress { get; set; }
     }
-    public class AppInfoRequest { public AppNames AppID { get; set; } public string StaffName { get; set; } }
+
+    public class AppInfoRequest
+    {
+        public AppNames AppID { get; set; }
+        public string StaffName { get; set; }
+    }
+
     public class HaloPaySetupRequest
     {
         public string ABN { get; set; }
