@@ -67,6 +67,58 @@ namespace MELSAVEL.Common.APICalls
         public const string ScriptNumberSearch = "Quda/ScriptNumberSearch";
     }
 
+    public static class QudaCalls
+    {
+        public const string Settings = "Quda/Settings";
+        public const string Orders = "Quda/Orders";
+        public const string SpeedScanSMS = "Quda/SpeedScanSMS";
+    }
+
+    public static class WebbitCalls
+    {
+        public const string Settings = "Webbit/Settings";
+        public const string Packs = "Webbit/Packs";
+    }
+
+    public static class HaloTextCalls
+    {
+        public const string Settings = "HaloText/Settings";
+        public const string Conversations = "HaloText/Conversations";
+        public const string Messages = "HaloText/Messages";
+    }
+
+    public static class HaloPayCalls
+    {
+        public const string Status = "HaloPay/Status";
+        public const string Settings = "HaloPay/Settings";
+        public const string Transactions = "HaloPay/Transactions";
+        public const string Transaction = "HaloPay/Transaction";
+        public const string NewRequest = "HaloPay/NewRequest";
+    }
+
+    public static class DocLinkCalls
+    {
+        public const string Warnings = "DocLink/Warnings";
+        public const string Requests = "DocLink/Requests";
+        public const string AppointmentLog = "DocLink/AppointmentLog";
+    }
+
+    public static class ZephyrClaimsCalls
+    {
+        public const string Settings = "ZephyrClaims/Settings";
+        public const string Claims = "ZephyrClaims/Claims";
+    }
+
+    public static class MediDropCalls
+    {
+        public const string Settings = "MediDrop/Settings";
+    }
+
+    public static class ChemLinkCalls
+    {
+        public const string Messages = "ChemLink/Messages";
+    }
+
     public static class CustomerCalls
     {
         public const string InsertOrUpdateFromDispense = "Customer/InsertOrUpdateFromDispense";

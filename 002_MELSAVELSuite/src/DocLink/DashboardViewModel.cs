@@ -1,4 +1,5 @@
 using DocLink.Models;
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.Enums;
 using MELSAVEL.Common.SharedUI.Services;
 using MELSAVEL.Suite.ViewModels.Modules;
@@ -22,7 +23,7 @@ namespace DocLink
         }
 
         protected override void LoadData() =>
-            Requests = ApiService.Select<List<Appointment>>(Method.Get, "DocLink/Requests") ?? new List<Appointment>();
+            Requests = ApiService.Select<List<Appointment>>(Method.Get, DocLinkCalls.Requests) ?? new List<Appointment>();
 
         public List<Appointment> Requests
         {

@@ -1,5 +1,6 @@
 using CommunityToolkit.Mvvm.Input;
 using DocLink.Models;
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.SharedUI.Services;
 using MELSAVEL.Common.ViewModels.Base;
 using RestSharp;
@@ -22,7 +23,7 @@ namespace DocLink
         /// <summary>Loads the log off the UI thread, for the page it will be shown in.</summary>
         public static async Task<TransactionListViewModel> CheckAndLoadData(Window page)
         {
-            var list = await Task.Run(() => ApiService.Select<List<Appointment>>(Method.Get, "DocLink/AppointmentLog"));
+            var list = await Task.Run(() => ApiService.Select<List<Appointment>>(Method.Get, DocLinkCalls.AppointmentLog));
             return new TransactionListViewModel { page = page, Transactions = list ?? new List<Appointment>() };
         }
     }

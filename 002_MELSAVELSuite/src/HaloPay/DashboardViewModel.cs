@@ -1,4 +1,5 @@
 using HaloPay.Model;
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.Enums;
 using MELSAVEL.Common.SharedUI.Services;
 using MELSAVEL.Suite.ViewModels.Modules;
@@ -23,7 +24,7 @@ namespace HaloPay
         }
 
         protected override void LoadData() =>
-            Transactions = ApiService.Select<List<Transaction>>(Method.Get, "HaloPay/Transactions") ?? new List<Transaction>();
+            Transactions = ApiService.Select<List<Transaction>>(Method.Get, HaloPayCalls.Transactions) ?? new List<Transaction>();
 
         public List<Transaction> Transactions
         {

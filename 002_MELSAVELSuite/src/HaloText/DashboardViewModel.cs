@@ -1,5 +1,6 @@
 using CommunityToolkit.Mvvm.Input;
 using HaloText.Models;
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.Enums;
 using MELSAVEL.Common.SharedUI.Services;
 using MELSAVEL.Suite.ViewModels.Modules;
@@ -25,14 +26,14 @@ namespace HaloText
         }
 
         protected override void LoadData() =>
-            Conversations = ApiService.Select<List<Conversation>>(Method.Get, "HaloText/Conversations") ?? new List<Conversation>();
+            Conversations = ApiService.Select<List<Conversation>>(Method.Get, HaloTextCalls.Conversations) ?? new List<Conversation>();
 
         private void Send()
         {
             if (SelectedConversation == null || string.IsNullOrWhiteSpace(reply))
                 return;
             var message = new { SelectedConversation.CustomerID, SelectedConversation.Phone, Message = reply };
-            if (ApiService.Update("HaloText/Messages", message)?.result != true)
+            if (ApiService.Update(HaloTextCalls.Messages, message)?.result != true)
             {
                 NotificationManagerServices.Notifier.ErrorPH("The message could not be sent. Please try again.");
                 return;

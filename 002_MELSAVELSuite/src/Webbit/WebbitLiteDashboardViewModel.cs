@@ -1,3 +1,4 @@
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.Enums;
 using MELSAVEL.Common.SharedUI.Services;
 using MELSAVEL.Suite.ViewModels.Modules;
@@ -21,7 +22,7 @@ namespace Webbit
         }
 
         protected override void LoadData() =>
-            Packs = ApiService.Select<List<Pack>>(Method.Get, "Webbit/Packs") ?? new List<Pack>();
+            Packs = ApiService.Select<List<Pack>>(Method.Get, WebbitCalls.Packs) ?? new List<Pack>();
 
         public List<Pack> Packs
         {

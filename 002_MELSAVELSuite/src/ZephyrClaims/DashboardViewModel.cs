@@ -1,3 +1,4 @@
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.Enums;
 using MELSAVEL.Common.SharedUI.Services;
 using MELSAVEL.Suite.ViewModels.Modules;
@@ -22,7 +23,7 @@ namespace ZephyrClaims
         }
 
         protected override void LoadData() =>
-            Claims = ApiService.Select<List<Claim>>(Method.Get, "ZephyrClaims/Claims") ?? new List<Claim>();
+            Claims = ApiService.Select<List<Claim>>(Method.Get, ZephyrClaimsCalls.Claims) ?? new List<Claim>();
 
         public string ProviderNumber => ZephyrSettings.Current.ProviderNumber;
 

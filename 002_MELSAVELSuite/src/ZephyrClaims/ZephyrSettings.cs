@@ -1,3 +1,4 @@
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.SharedUI.Services;
 using RestSharp;
 
@@ -13,6 +14,6 @@ namespace ZephyrClaims
 
         /// <summary>Reloads the settings from the backend.</summary>
         public static void Refresh() =>
-            Current = ApiService.Select<ZephyrSettings>(Method.Get, "ZephyrClaims/Settings") ?? new ZephyrSettings();
+            Current = ApiService.Select<ZephyrSettings>(Method.Get, ZephyrClaimsCalls.Settings) ?? new ZephyrSettings();
     }
 }

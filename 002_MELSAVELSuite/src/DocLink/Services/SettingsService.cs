@@ -1,3 +1,4 @@
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.SharedUI.Services;
 using RestSharp;
 
@@ -5,10 +6,8 @@ namespace DocLink.Services
 {
     public static class SettingsService
     {
-        internal const string Warnings = "DocLink/Warnings";
-
         /// <summary>Reloads DocLink's warnings from the backend.</summary>
         public static void Refresh() =>
-            DocLinkSettings.docLinkWarnings.SupportWarning = ApiService.Select<DocLinkWarnings>(Method.Get, Warnings)?.SupportWarning ?? 0;
+            DocLinkSettings.docLinkWarnings.SupportWarning = ApiService.Select<DocLinkWarnings>(Method.Get, DocLinkCalls.Warnings)?.SupportWarning ?? 0;
     }
 }

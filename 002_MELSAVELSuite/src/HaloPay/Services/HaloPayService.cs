@@ -1,4 +1,5 @@
 using HaloPay.Model;
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.SharedUI.Services;
 using RestSharp;
 using System.Windows;
@@ -11,7 +12,7 @@ namespace HaloPay.Services
         /// <summary>Shows the current state of one payment.</summary>
         public static void OpenStatus(int transactionID)
         {
-            var transaction = ApiService.Select<Transaction>(Method.Get, "HaloPay/Transaction", transactionID.ToString());
+            var transaction = ApiService.Select<Transaction>(Method.Get, HaloPayCalls.Transaction, transactionID.ToString());
             if (transaction == null)
             {
                 NotificationManagerServices.Notifier.WarningPH("Payment not found");

@@ -1,3 +1,4 @@
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.SharedUI.Services;
 using RestSharp;
 
@@ -7,10 +8,10 @@ namespace HaloPay.Services
     {
         /// <summary>Reloads the count of payments to reconcile from the backend.</summary>
         public static void RefreshStatus() =>
-            HaloPaySettings.status.ToReconcile = ApiService.Select<HaloPaySettings>(Method.Get, "HaloPay/Status")?.ToReconcile ?? 0;
+            HaloPaySettings.status.ToReconcile = ApiService.Select<HaloPaySettings>(Method.Get, HaloPayCalls.Status)?.ToReconcile ?? 0;
 
         /// <summary>Reloads the chemist's HaloPay settings from the backend.</summary>
         public static void RefreshSettings() =>
-            HaloPaySettings.current = ApiService.Select<HaloPaySettings>(Method.Get, "HaloPay/Settings") ?? new HaloPaySettings();
+            HaloPaySettings.current = ApiService.Select<HaloPaySettings>(Method.Get, HaloPayCalls.Settings) ?? new HaloPaySettings();
     }
 }

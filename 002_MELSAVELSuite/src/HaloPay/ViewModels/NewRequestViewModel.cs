@@ -1,5 +1,6 @@
 using CommunityToolkit.Mvvm.Input;
 using HaloPay.Model;
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.Models;
 using MELSAVEL.Common.SharedUI.Services;
 using MELSAVEL.Common.ViewModels.Base;
@@ -42,7 +43,7 @@ namespace HaloPay.ViewModels
                 Data.AppName,
                 staff.staffID
             };
-            if (ApiService.Update("HaloPay/NewRequest", request)?.result == true)
+            if (ApiService.Update(HaloPayCalls.NewRequest, request)?.result == true)
             {
                 NotificationManagerServices.Notifier.SuccessPH("Payment request sent");
                 window.Close();

@@ -1,4 +1,5 @@
 using HaloPay;
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.SharedUI.Services;
 using RestSharp;
 
@@ -8,6 +9,6 @@ namespace HaloText.Services
     {
         /// <summary>Reloads HaloText's SMS warning from the backend.</summary>
         public static void Refresh() =>
-            HaloTextSettings.current.SMSWarning = ApiService.Select<HaloTextSettings>(Method.Get, "HaloText/Settings")?.SMSWarning ?? 0;
+            HaloTextSettings.current.SMSWarning = ApiService.Select<HaloTextSettings>(Method.Get, HaloTextCalls.Settings)?.SMSWarning ?? 0;
     }
 }

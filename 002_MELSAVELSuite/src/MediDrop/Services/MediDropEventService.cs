@@ -1,3 +1,4 @@
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.SharedUI.Services;
 using MELSAVEL.Suite.Services;
 using RestSharp;
@@ -9,7 +10,7 @@ namespace MediDrop.Services
         /// <summary>Loads MediDrop's settings and passes its socket warnings on to them.</summary>
         public static void Start()
         {
-            MediDropSettings.Current.DriverChatWarning = ApiService.Select<MediDropSettings>(Method.Get, "MediDrop/Settings")?.DriverChatWarning ?? 0;
+            MediDropSettings.Current.DriverChatWarning = ApiService.Select<MediDropSettings>(Method.Get, MediDropCalls.Settings)?.DriverChatWarning ?? 0;
             ModuleEvents.RelayCount("MediDrop.DriverChatWarning", count => MediDropSettings.Current.DriverChatWarning = count);
         }
     }

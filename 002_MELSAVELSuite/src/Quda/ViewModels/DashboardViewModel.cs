@@ -1,4 +1,5 @@
 using CommunityToolkit.Mvvm.Input;
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.Enums;
 using MELSAVEL.Common.Settings;
 using MELSAVEL.Common.SharedUI.Services;

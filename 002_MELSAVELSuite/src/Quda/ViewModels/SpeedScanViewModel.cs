@@ -1,4 +1,5 @@
 using CommunityToolkit.Mvvm.Input;
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.Models;
 using MELSAVEL.Common.SharedUI;
 using Quda.Models;

@@ -1,3 +1,4 @@
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.SharedUI.Models.ChemLink;
 using MELSAVEL.Common.SharedUI.Services;
 using MELSAVEL.Common.ViewModels.Base;
@@ -12,7 +13,7 @@ namespace MELSAVEL.Common.SharedUI.ViewModels.ChemLink
         private List<ChemLinkMessage> messages = new List<ChemLinkMessage>();
 
         public void Initialise() =>
-            Messages = ApiService.Select<List<ChemLinkMessage>>(Method.Get, "ChemLink/Messages") ?? new List<ChemLinkMessage>();
+            Messages = ApiService.Select<List<ChemLinkMessage>>(Method.Get, ChemLinkCalls.Messages) ?? new List<ChemLinkMessage>();
 
         public List<ChemLinkMessage> Messages
         {

@@ -1,3 +1,4 @@
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.Enums;
 using MELSAVEL.Common.Settings;
 using MELSAVEL.Common.SharedUI.HelperClasses.Dispense;
@@ -27,10 +28,10 @@ namespace Webbit.ViewModels.Dashboard
         }
 
         protected override void LoadData() =>
-            Packs = ApiService.Select<List<Pack>>(Method.Get, "Webbit/Packs") ?? new List<Pack>();
+            Packs = ApiService.Select<List<Pack>>(Method.Get, WebbitCalls.Packs) ?? new List<Pack>();
 
         public void RefreshWebbitSettings() =>
-            Settings = ApiService.Select<WebbitSettings>(Method.Get, "Webbit/Settings") ?? new WebbitSettings();
+            Settings = ApiService.Select<WebbitSettings>(Method.Get, WebbitCalls.Settings) ?? new WebbitSettings();
 
         /// <summary>Checks the DAA connection again, after its settings changed.</summary>
         public void RefreshDAANotification()
