@@ -15,9 +15,9 @@ namespace DocLink
 
         public DashboardViewModel() : base("DocLink.") { }
 
+        /// <summary>Loads the list; the settings are the ones DocLinkEventService.Start loaded at login.</summary>
         public void InitialiseApp()
         {
-            Services.SettingsService.Refresh();
             Report(LoadingProcess.DocLinkSettings);
             LoadData();
         }

@@ -15,10 +15,9 @@ namespace HaloPay
 
         public DashboardViewModel() : base("HaloPay.") { }
 
+        /// <summary>Loads the list; the settings are the ones HaloPayEventService.Start loaded at login.</summary>
         public void Initialise()
         {
-            Services.SettingsService.RefreshStatus();
-            Services.SettingsService.RefreshSettings();
             Report(LoadingProcess.HaloPaySettings);
             LoadData();
         }

@@ -18,9 +18,9 @@ namespace HaloText
 
         public DashboardViewModel() : base("HaloText.") { }
 
+        /// <summary>Loads the list; the settings are the ones HaloTextEventService.Start loaded at login.</summary>
         public void Initialise()
         {
-            Services.SettingsService.Refresh();
             Report(LoadingProcess.HaloTextSettings);
             LoadData();
         }

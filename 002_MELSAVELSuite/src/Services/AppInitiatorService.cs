@@ -312,15 +312,10 @@ namespace MELSAVEL.Suite.Services
 
                 PHSubWindows.DoclinkWindow = docLinkDashboard;
                 PHSubWindows.DoclinkWindow.DataContext = docLinkVM;
-                docLinkTile = new ApplicationTileViewModel(AppNames.DocLink, "Doclink", "Consults &", "/images/Icons/DocLink_Icon.png", () => PHSubWindows.DoclinkWindow ??= docLinkDashboard, 0, "Script Requests");
+                docLinkTile = new ApplicationTileViewModel(AppNames.DocLink, "Doclink", "Consults &", "/images/Icons/DocLink_Icon.png", () => PHSubWindows.DoclinkWindow ??= docLinkDashboard, DocLinkSettings.docLinkWarnings.SupportWarning, "Script Requests");
                 PHAppTiles.DocLink = docLinkTile;
                 // act as singleton and reference one instance of settings across all windows
                 DocLinkSettings.docLinkWarnings.SupportWarningUpdated += PHAppTiles.DocLink.OnEventReceived_UpdateWarning;
-
-                // Settings are refreshed after the tile subscribes, so the first warning update
-                // reaches it.
-                DocLink.Services.SettingsService.Refresh();
-                
             });
 
             return docLinkTile;
@@ -379,9 +374,6 @@ namespace MELSAVEL.Suite.Services
                 PHAppTiles.HaloText = haloTextTile;
                 // act as singleton and reference one instance of settings across all windows
                 HaloPay.HaloTextSettings.current.SMSWarningUpdated += PHAppTiles.HaloText.OnEventReceived_UpdateWarning;
-
-                HaloText.Services.SettingsService.Refresh();
-
             });
 
             return haloTextTile;

@@ -1,10 +1,9 @@
-using MELSAVEL.Common.APICalls;
+using MELSAVEL.Common;
 using MELSAVEL.Common.Enums;
-using MELSAVEL.Common.SharedUI.Services;
 using MELSAVEL.Suite.ViewModels.Modules;
-using RestSharp;
 using System.Collections.Generic;
 using Webbit.Models;
+using Webbit.Services;
 
 namespace Webbit
 {
@@ -17,12 +16,19 @@ namespace Webbit
 
         public void Initialise()
         {
-            LoadData();
+            // With Webbit on too, its dashboard, built just before this one at login, has loaded the packs.
+            if (PHSettings.WebbitDisplayIcon)
+                Packs = PackService.Packs;
+            else
+                LoadData();
             Report(LoadingProcess.WebbitDashboard);
         }
 
-        protected override void LoadData() =>
-            Packs = ApiService.Select<List<Pack>>(Method.Get, WebbitCalls.Packs) ?? new List<Pack>();
+        protected override void LoadData()
+        {
+            PackService.Refresh();
+            Packs = PackService.Packs;
+        }
 
         public List<Pack> Packs
         {

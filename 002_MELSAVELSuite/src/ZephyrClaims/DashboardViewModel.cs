@@ -15,9 +15,9 @@ namespace ZephyrClaims
 
         public DashboardViewModel() : base("ZephyrClaims.") { }
 
+        /// <summary>Loads the list; the settings are the ones ZephyrEventService.Start loaded at login.</summary>
         public void Initialise()
         {
-            ZephyrSettings.Refresh();
             Report(LoadingProcess.ZephyrSettings);
             LoadData();
         }

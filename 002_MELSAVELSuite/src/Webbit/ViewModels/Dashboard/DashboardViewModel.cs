@@ -8,6 +8,7 @@ using RestSharp;
 using System.Collections.Generic;
 using System.Windows;
 using Webbit.Models;
+using Webbit.Services;
 
 namespace Webbit.ViewModels.Dashboard
 {
@@ -27,8 +28,11 @@ namespace Webbit.ViewModels.Dashboard
             Report(LoadingProcess.WebbitSync);
         }
 
-        protected override void LoadData() =>
-            Packs = ApiService.Select<List<Pack>>(Method.Get, WebbitCalls.Packs) ?? new List<Pack>();
+        protected override void LoadData()
+        {
+            PackService.Refresh();
+            Packs = PackService.Packs;
+        }
 
         public void RefreshWebbitSettings() =>
             Settings = ApiService.Select<WebbitSettings>(Method.Get, WebbitCalls.Settings) ?? new WebbitSettings();
