@@ -20,6 +20,17 @@ namespace MELSAVEL.Common.Settings
         /// <summary>The backend's base address; the default is the stand-in backend's own address.</summary>
         public string ApiBaseUrl { get => GetString("http://localhost:5080/"); set => Set(value); }
 
+        /// <summary>The web apps' base address; ApiBaseUrl while it is absent or empty.</summary>
+        public string WebAppUrl
+        {
+            get
+            {
+                var url = GetString();
+                return url.Length == 0 ? ApiBaseUrl : url;
+            }
+            set => Set(value);
+        }
+
         /// <summary>Set when the user signed in with "remember me": the next start signs in from the token store.</summary>
         public bool autoLogin { get => GetBool(); set => Set(value); }
         public bool isLowRes { get => GetBool(); set => Set(value); }

@@ -7,13 +7,12 @@ using MELSAVEL.Common.Settings;
 using MELSAVEL.Common.SharedUI.HelperClasses;
 using MELSAVEL.Common.SharedUI.Services;
 using Microsoft.Web.WebView2.Wpf;
-using Microsoft.Win32;
 
 namespace MELSAVEL.Common.SharedUI.Views.PHWeb
 {
     /// <summary>
-    /// A hub web app in WebView2: the web app's base address (registry value WebAppUrl under
-    /// HKCU\SOFTWARE\CylaNex, else ApiBaseUrl) plus the app's route, e.g. "/#halotext".
+    /// A hub web app in WebView2: the web apps' base address (setting WebAppUrl) plus the app's
+    /// route, e.g. "/#halotext".
     /// </summary>
     public class PHWebDashboard : UserControl
     {
@@ -40,14 +39,7 @@ namespace MELSAVEL.Common.SharedUI.Views.PHWeb
         /// <summary>Null until the page has loaded, so callers wait for it.</summary>
         public PHWebHostBridge HostBridge => _ready ? _bridge : null;
 
-        public static string BaseUrl
-        {
-            get
-            {
-                var url = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\CylaNex")?.GetValue("WebAppUrl") as string;
-                return (string.IsNullOrEmpty(url) ? PHLocalSettings.RegistryLevel.ApiBaseUrl : url)?.TrimEnd('/');
-            }
-        }
+        public static string BaseUrl => PHLocalSettings.RegistryLevel.WebAppUrl.TrimEnd('/');
 
         private async void Start()
         {
