@@ -13,7 +13,8 @@ namespace MELSAVEL.Common.ServiceHelpers.Logging
     public static class AppLogger
     {
         private static readonly object _lock = new object();
-        private static readonly string LogDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Pharmacy Halo");
+        /// <summary>%LocalAppData%\Pharmacy Halo: the hub's log files, and its loading phrases.</summary>
+        public static readonly string LogDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Pharmacy Halo");
         private static readonly string SystemLogPath = Path.Combine(LogDirectory, "SystemLog.txt");
         private static readonly string ErrorLogPath = Path.Combine(LogDirectory, "ErrorLog.txt");
 

@@ -13,7 +13,7 @@ namespace MELSAVEL.Common.SharedUI.HelperClasses
     /// <summary>The loading-screen phrases: fetched from the backend into a local file, shown from that file at the next start.</summary>
     public static class LoadingPhraseHelper
     {
-        public static string PhraseFile => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Pharmacy Halo", "LoadingPhrases.json");
+        public static string PhraseFile => Path.Combine(ServiceHelpers.Logging.AppLogger.LogDirectory, "LoadingPhrases.json");
 
         /// <summary>Adds the backend's phrases that the file does not hold yet.</summary>
         public static void UpsertLoadingPhrases()

@@ -3,6 +3,7 @@ using System.IO;
 using System.Windows;
 using System.Windows.Input;
 using CommunityToolkit.Mvvm.Input;
+using MELSAVEL.Common.ServiceHelpers.Logging;
 using MELSAVEL.Common.ViewModels.Base;
 using MELSAVEL.Suite.Logging;
 
@@ -14,7 +15,6 @@ namespace MELSAVEL.Common.SharedUI.ViewModels.Logging
     /// </summary>
     public class LogViewerViewModel : ViewModelBase
     {
-        private static readonly string logDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Pharmacy Halo");
         private readonly Window _window;
         private bool _showErrorLog;
         private string _logText;
@@ -49,7 +49,7 @@ namespace MELSAVEL.Common.SharedUI.ViewModels.Logging
 
         private void Refresh()
         {
-            string path = Path.Combine(logDirectory, ShowErrorLog ? "ErrorLog.txt" : "SystemLog.txt");
+            string path = Path.Combine(AppLogger.LogDirectory, ShowErrorLog ? "ErrorLog.txt" : "SystemLog.txt");
             try
             {
                 // Shared read, since the logger may be writing to the file.
