@@ -1,4 +1,4 @@
-// Names the first-commit files reach only through these aliases.
+// Short names by which the hub's code reaches these namespaces and types.
 global using SharedUI = MELSAVEL.Common.SharedUI;
 global using NotificationManagerServices = MELSAVEL.Common.SharedUI.NotificationManagerServices;
 global using APICalls = MELSAVEL.Common.APICalls;
