@@ -1,4 +1,5 @@
 using DocLink.Models;
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.Enums;
 using MELSAVEL.Common.SharedUI.Services;
 using MELSAVEL.Suite.ViewModels.Modules;
@@ -14,15 +15,15 @@ namespace DocLink
 
         public DashboardViewModel() : base("DocLink.") { }
 
+        /// <summary>Loads the list; the settings are the ones DocLinkEventService.Start loaded at login.</summary>
         public void InitialiseApp()
         {
-            Services.SettingsService.Refresh();
             Report(LoadingProcess.DocLinkSettings);
             LoadData();
         }
 
         protected override void LoadData() =>
-            Requests = ApiService.Select<List<Appointment>>(Method.Get, "DocLink/Requests") ?? new List<Appointment>();
+            Requests = ApiService.Select<List<Appointment>>(Method.Get, DocLinkCalls.Requests) ?? new List<Appointment>();
 
         public List<Appointment> Requests
         {

@@ -1,4 +1,5 @@
 using HaloPay.Model;
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.Enums;
 using MELSAVEL.Common.SharedUI.Services;
 using MELSAVEL.Suite.ViewModels.Modules;
@@ -14,16 +15,15 @@ namespace HaloPay
 
         public DashboardViewModel() : base("HaloPay.") { }
 
+        /// <summary>Loads the list; the settings are the ones HaloPayEventService.Start loaded at login.</summary>
         public void Initialise()
         {
-            Services.SettingsService.RefreshStatus();
-            Services.SettingsService.RefreshSettings();
             Report(LoadingProcess.HaloPaySettings);
             LoadData();
         }
 
         protected override void LoadData() =>
-            Transactions = ApiService.Select<List<Transaction>>(Method.Get, "HaloPay/Transactions") ?? new List<Transaction>();
+            Transactions = ApiService.Select<List<Transaction>>(Method.Get, HaloPayCalls.Transactions) ?? new List<Transaction>();
 
         public List<Transaction> Transactions
         {

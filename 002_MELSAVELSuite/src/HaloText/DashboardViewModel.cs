@@ -1,5 +1,6 @@
 using CommunityToolkit.Mvvm.Input;
 using HaloText.Models;
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.Enums;
 using MELSAVEL.Common.SharedUI.Services;
 using MELSAVEL.Suite.ViewModels.Modules;
@@ -17,22 +18,22 @@ namespace HaloText
 
         public DashboardViewModel() : base("HaloText.") { }
 
+        /// <summary>Loads the list; the settings are the ones HaloTextEventService.Start loaded at login.</summary>
         public void Initialise()
         {
-            Services.SettingsService.Refresh();
             Report(LoadingProcess.HaloTextSettings);
             LoadData();
         }
 
         protected override void LoadData() =>
-            Conversations = ApiService.Select<List<Conversation>>(Method.Get, "HaloText/Conversations") ?? new List<Conversation>();
+            Conversations = ApiService.Select<List<Conversation>>(Method.Get, HaloTextCalls.Conversations) ?? new List<Conversation>();
 
         private void Send()
         {
             if (SelectedConversation == null || string.IsNullOrWhiteSpace(reply))
                 return;
             var message = new { SelectedConversation.CustomerID, SelectedConversation.Phone, Message = reply };
-            if (ApiService.Update("HaloText/Messages", message)?.result != true)
+            if (ApiService.Update(HaloTextCalls.Messages, message)?.result != true)
             {
                 NotificationManagerServices.Notifier.ErrorPH("The message could not be sent. Please try again.");
                 return;

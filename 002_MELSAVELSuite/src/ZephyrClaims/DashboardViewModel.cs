@@ -1,3 +1,4 @@
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.Enums;
 using MELSAVEL.Common.SharedUI.Services;
 using MELSAVEL.Suite.ViewModels.Modules;
@@ -14,15 +15,15 @@ namespace ZephyrClaims
 
         public DashboardViewModel() : base("ZephyrClaims.") { }
 
+        /// <summary>Loads the list; the settings are the ones ZephyrEventService.Start loaded at login.</summary>
         public void Initialise()
         {
-            ZephyrSettings.Refresh();
             Report(LoadingProcess.ZephyrSettings);
             LoadData();
         }
 
         protected override void LoadData() =>
-            Claims = ApiService.Select<List<Claim>>(Method.Get, "ZephyrClaims/Claims") ?? new List<Claim>();
+            Claims = ApiService.Select<List<Claim>>(Method.Get, ZephyrClaimsCalls.Claims) ?? new List<Claim>();
 
         public string ProviderNumber => ZephyrSettings.Current.ProviderNumber;
 

@@ -1,3 +1,4 @@
+using MELSAVEL.Common.APICalls;
 using MELSAVEL.Common.Enums;
 using MELSAVEL.Common.Settings;
 using MELSAVEL.Common.SharedUI.HelperClasses.Dispense;
@@ -7,6 +8,7 @@ using RestSharp;
 using System.Collections.Generic;
 using System.Windows;
 using Webbit.Models;
+using Webbit.Services;
 
 namespace Webbit.ViewModels.Dashboard
 {
@@ -26,11 +28,14 @@ namespace Webbit.ViewModels.Dashboard
             Report(LoadingProcess.WebbitSync);
         }
 
-        protected override void LoadData() =>
-            Packs = ApiService.Select<List<Pack>>(Method.Get, "Webbit/Packs") ?? new List<Pack>();
+        protected override void LoadData()
+        {
+            PackService.Refresh();
+            Packs = PackService.Packs;
+        }
 
         public void RefreshWebbitSettings() =>
-            Settings = ApiService.Select<WebbitSettings>(Method.Get, "Webbit/Settings") ?? new WebbitSettings();
+            Settings = ApiService.Select<WebbitSettings>(Method.Get, WebbitCalls.Settings) ?? new WebbitSettings();
 
         /// <summary>Checks the DAA connection again, after its settings changed.</summary>
         public void RefreshDAANotification()
