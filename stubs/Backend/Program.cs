@@ -3,6 +3,8 @@
 // staff, profile, dispense settings and documents in memory. Sign-in is plain; billing answers unpaid
 // (no payment method and no subscription unless a test sets them through SetPaymentMethod); the
 // terminal-licence endpoint always refuses. The modules' writes go into the lists their dashboards read; any other GET path answers what was POSTed/PUT to it.
+// Socket.IO (SocketIO.cs): the hub's listener connects with its access token;
+// POST stand-in/push/<user>/<event> with a JSON body (or Push in a test) pushes any event, as the real backend does.
 // Start: CylaNexBackend.exe [port [version exe]]   (default http://localhost:5080/, also answered on 127.0.0.1; version and exe: the update it offers), or in-process: new BackendServer(url).Start().
 using System;
 using System.Collections.Generic;
@@ -52,7 +54,7 @@ namespace CylaNexBackend
     /// <summary>An e-mail or SMS the stand-in "sent" (reset codes, LRNRX set-up links).</summary>
     public class SentMessage { public string To, Text; }
 
-    public class BackendServer : IDisposable
+    public partial class BackendServer : IDisposable
     {
         private readonly HttpListener listener = new HttpListener();
         private readonly object gate = new object();
@@ -132,10 +134,12 @@ namespace CylaNexBackend
             {
                 var request = context.Request;
                 var text = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
-                var body = string.IsNullOrWhiteSpace(text) ? new JObject() : JToken.Parse(text);
+                var socket = request.Url.AbsolutePath.StartsWith("/socket.io/");   // Engine.IO packets, not JSON
+                var body = socket || string.IsNullOrWhiteSpace(text) ? new JObject() : JToken.Parse(text);
                 var path = request.RawUrl.Split('?')[0].Substring(new Uri(BaseAddress).AbsolutePath.Length).Trim('/');   // still escaped
                 var auth = request.Headers["Authorization"];
-                lock (gate)
+                if (socket) reply = Socket(request.HttpMethod, request.QueryString["sid"], text);   // a long poll waits outside the gate
+                else lock (gate)
                 {
                     accessTokens.TryGetValue(auth?.StartsWith("Bearer ") == true ? auth.Substring(7) : "", out var chemist);
                     reply = Handle(request.HttpMethod, path, body, request.Headers["X-Password"], chemist);
@@ -195,6 +199,10 @@ namespace CylaNexBackend
                 case "Updates/Latest": return latestVersion == null ? Code(404) : Json(new { version = latestVersion });
                 case "Updates/Download":
                     return latestVersion == null || arg != latestVersion ? Code(404) : new Reply { Bytes = latestExe, ContentType = "application/octet-stream" };
+                case "stand-in/push":
+                    if (Find(arg) == null || parts.Length < 4) return Code(404);
+                    Push(Find(arg), parts[3], body);
+                    return Result(true);
                 case "billing/portal": return new Reply { ContentType = "text/html", Bytes = Encoding.UTF8.GetBytes("<html><body>CylaNex billing (stand-in): payment details are not taken here.</body></html>") };
             }
             if (chemist == null) return Code(401);
