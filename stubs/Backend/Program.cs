@@ -3,7 +3,8 @@
 // staff, profile, dispense settings and documents in memory. Sign-in is plain; billing answers unpaid
 // (no payment method and no subscription unless a test sets them through SetPaymentMethod); the
 // terminal-licence endpoint always refuses. The modules' writes go into the lists their dashboards read; any other GET path answers what was POSTed/PUT to it.
-// Socket.IO (SocketIO.cs): the hub's listener connects with its access token;
+// Socket.IO (SocketIO.cs): the hub's listener connects with its access token; a change to a chemist's settings
+// (profile, subscription, dedicated number) pushes ChemistSettingsUpdate to that chemist's hubs, and
 // POST stand-in/push/<user>/<event> with a JSON body (or Push in a test) pushes any event, as the real backend does.
 // Start: CylaNexBackend.exe [port [version exe]]   (default http://localhost:5080/, also answered on 127.0.0.1; version and exe: the update it offers), or in-process: new BackendServer(url).Start().
 using System;
@@ -212,6 +213,7 @@ namespace CylaNexBackend
                 case "Chemist/ProfileSettings":
                 case "Chemist/AddressVerification":
                     chemist.Profile.Merge(body);
+                    Push(chemist, "ChemistSettingsUpdate");
                     return Result(true);
                 case "Chemist/SendEmailCode":
                     chemist.EmailCode = random.Next(100000, 1000000).ToString();
@@ -235,7 +237,11 @@ namespace CylaNexBackend
                 }
                 case "Chemist/GetDedicatedNumber":
                     if (!Active(chemist, "prod_sms")) return Code(404);
-                    if (chemist.Profile["SMSDedicatedNumber"] == null) chemist.Profile["SMSDedicatedNumber"] = "04" + random.Next(10000000, 100000000);
+                    if (chemist.Profile["SMSDedicatedNumber"] == null)
+                    {
+                        chemist.Profile["SMSDedicatedNumber"] = "04" + random.Next(10000000, 100000000);
+                        Push(chemist, "ChemistSettingsUpdate");
+                    }
                     return Json(new { PhoneNumber = (string)chemist.Profile["SMSDedicatedNumber"] });
                 case "Chemist/InsertQuda":
                 case "Chemist/InsertWebbit":
@@ -265,6 +271,7 @@ namespace CylaNexBackend
                     var sub = Products.Values.FirstOrDefault(p => price.StartsWith(p + "_"));
                     if (sub == null) return Result(false, "Unknown price.");
                     chemist.Subscriptions[sub] = true;
+                    Push(chemist, "ChemistSettingsUpdate");
                     return Result(true);
                 }
                 case "Staff/GetList":
@@ -315,6 +322,7 @@ namespace CylaNexBackend
                     {
                         if (chemist.Subscriptions.ContainsKey("prod_sms")) chemist.Subscriptions["prod_sms"] = false;
                         chemist.Profile.Remove("SMSDedicatedNumber");
+                        Push(chemist, "ChemistSettingsUpdate");
                     }
                     return Result(true);
                 case "Phlink/CreateGoogleReviewLink":
