@@ -4,6 +4,9 @@
 // (no payment method and no subscription unless a test sets them through SetPaymentMethod); the
 // terminal-licence endpoint always refuses. The modules' writes go into the lists their dashboards read; any other GET path answers what was POSTed/PUT to it.
 // The review link it hands out (<base>phlink/<user>) redirects to the review page of the place ID stored by then (404 until one is).
+// Socket.IO (SocketIO.cs): the hub's listener connects with its access token; a change to a chemist's settings
+// (profile, subscription, dedicated number) pushes ChemistSettingsUpdate to that chemist's hubs, and
+// POST stand-in/push/<user>/<event> with a JSON body (or Push in a test) pushes any event, as the real backend does.
 // Start: CylaNexBackend.exe [port [version exe]]   (default http://localhost:5080/, also answered on 127.0.0.1; version and exe: the update it offers), or in-process: new BackendServer(url).Start().
 using System;
 using System.Collections.Generic;
@@ -53,7 +56,7 @@ namespace CylaNexBackend
     /// <summary>An e-mail or SMS the stand-in "sent" (reset codes, LRNRX set-up links).</summary>
     public class SentMessage { public string To, Text; }
 
-    public class BackendServer : IDisposable
+    public partial class BackendServer : IDisposable
     {
         private readonly HttpListener listener = new HttpListener();
         private readonly object gate = new object();
@@ -134,10 +137,12 @@ namespace CylaNexBackend
             {
                 var request = context.Request;
                 var text = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
-                var body = string.IsNullOrWhiteSpace(text) ? new JObject() : JToken.Parse(text);
+                var socket = request.Url.AbsolutePath.StartsWith("/socket.io/");   // Engine.IO packets, not JSON
+                var body = socket || string.IsNullOrWhiteSpace(text) ? new JObject() : JToken.Parse(text);
                 var path = request.RawUrl.Split('?')[0].Substring(new Uri(BaseAddress).AbsolutePath.Length).Trim('/');   // still escaped
                 var auth = request.Headers["Authorization"];
-                lock (gate)
+                if (socket) reply = Socket(request.HttpMethod, request.QueryString["sid"], text);   // a long poll waits outside the gate
+                else lock (gate)
                 {
                     accessTokens.TryGetValue(auth?.StartsWith("Bearer ") == true ? auth.Substring(7) : "", out var chemist);
                     reply = Handle(request.HttpMethod, path, body, request.Headers["X-Password"], chemist);
@@ -203,6 +208,10 @@ namespace CylaNexBackend
                 case "Updates/Latest": return latestVersion == null ? Code(404) : Json(new { version = latestVersion });
                 case "Updates/Download":
                     return latestVersion == null || arg != latestVersion ? Code(404) : new Reply { Bytes = latestExe, ContentType = "application/octet-stream" };
+                case "stand-in/push":
+                    if (Find(arg) == null || parts.Length < 4) return Code(404);
+                    Push(Find(arg), parts[3], body);
+                    return Result(true);
                 case "billing/portal": return new Reply { ContentType = "text/html", Bytes = Encoding.UTF8.GetBytes("<html><body>CylaNex billing (stand-in): payment details are not taken here.</body></html>") };
             }
             if (chemist == null) return Code(401);
@@ -212,6 +221,7 @@ namespace CylaNexBackend
                 case "Chemist/ProfileSettings":
                 case "Chemist/AddressVerification":
                     chemist.Profile.Merge(body);
+                    Push(chemist, "ChemistSettingsUpdate");
                     return Result(true);
                 case "Chemist/SendEmailCode":
                     chemist.EmailCode = random.Next(100000, 1000000).ToString();
@@ -235,7 +245,11 @@ namespace CylaNexBackend
                 }
                 case "Chemist/GetDedicatedNumber":
                     if (!Active(chemist, "prod_sms")) return Code(404);
-                    if (chemist.Profile["SMSDedicatedNumber"] == null) chemist.Profile["SMSDedicatedNumber"] = "04" + random.Next(10000000, 100000000);
+                    if (chemist.Profile["SMSDedicatedNumber"] == null)
+                    {
+                        chemist.Profile["SMSDedicatedNumber"] = "04" + random.Next(10000000, 100000000);
+                        Push(chemist, "ChemistSettingsUpdate");
+                    }
                     return Json(new { PhoneNumber = (string)chemist.Profile["SMSDedicatedNumber"] });
                 case "Chemist/InsertQuda":
                 case "Chemist/InsertWebbit":
@@ -265,6 +279,7 @@ namespace CylaNexBackend
                     var sub = Products.Values.FirstOrDefault(p => price.StartsWith(p + "_"));
                     if (sub == null) return Result(false, "Unknown price.");
                     chemist.Subscriptions[sub] = true;
+                    Push(chemist, "ChemistSettingsUpdate");
                     return Result(true);
                 }
                 case "Staff/GetList":
@@ -323,6 +338,7 @@ namespace CylaNexBackend
                     {
                         if (chemist.Subscriptions.ContainsKey("prod_sms")) chemist.Subscriptions["prod_sms"] = false;
                         chemist.Profile.Remove("SMSDedicatedNumber");
+                        Push(chemist, "ChemistSettingsUpdate");
                     }
                     return Result(true);
                 case "Phlink/CreateGoogleReviewLink": return Json(BaseAddress + "phlink/" + Uri.EscapeDataString(chemist.UserName));
