@@ -25,27 +25,22 @@ namespace MELSAVEL.Tests.Foundations
             using (var key = Registry.CurrentUser.OpenSubKey(KeyPath)) return key?.GetValue(name);
         }
 
-        private static void Restore(string name, object value)
+        private static void Delete(string name)
         {
-            using (var key = Registry.CurrentUser.CreateSubKey(KeyPath))
-            {
-                if (value == null) key.DeleteValue(name, false);
-                else key.SetValue(name, value);
-            }
+            using (var key = Registry.CurrentUser.CreateSubKey(KeyPath)) key.DeleteValue(name, false);
         }
 
         [Fact]
         public void SettingsAreWrittenToTheRegistryAndReadBack()
         {
-            var names = new[] { "StartupApp", "isLowRes", "ForceUpdate", "ApiBaseUrl" };
-            var saved = names.Select(ReadRaw).ToArray();
+            var saved = new SavedSettings();
             var settings = PHLocalSettings.RegistryLevel;
             int raised = 0;
             Action handler = () => raised++;
             settings.ForceUpdateChanged += handler;
             try
             {
-                foreach (var n in names) Restore(n, null);
+                foreach (var n in new[] { "StartupApp", "isLowRes", "ForceUpdate", "ApiBaseUrl" }) Delete(n);
                 Assert.Equal(AppNames.Hub, settings.StartupApp);
                 Assert.Equal("http://localhost:5080/", settings.ApiBaseUrl);
 
@@ -65,14 +60,14 @@ namespace MELSAVEL.Tests.Foundations
             finally
             {
                 settings.ForceUpdateChanged -= handler;
-                for (int i = 0; i < names.Length; i++) Restore(names[i], saved[i]);
+                saved.Dispose();
             }
         }
 
         [Fact]
         public void TokenStoreKeepsAccountsSwitchesDefaultsAndRemoves()
         {
-            var savedDefault = AccountContext.GetDefaultKey();
+            var saved = new SavedSettings();
             string a = "test-" + Guid.NewGuid().ToString("N"), b = "test-" + Guid.NewGuid().ToString("N");
             try
             {
@@ -102,9 +97,7 @@ namespace MELSAVEL.Tests.Foundations
             }
             finally
             {
-                AccountContext.RemoveByKey(a);
-                AccountContext.RemoveByKey(b);
-                if (savedDefault != null) AccountContext.SetDefaultByKey(savedDefault);
+                saved.Dispose();
                 AccountContext.InitializeFromStore();
             }
         }
@@ -116,7 +109,7 @@ namespace MELSAVEL.Tests.Foundations
             string systemLog = Path.Combine(dir, "SystemLog.txt"), errorLog = Path.Combine(dir, "ErrorLog.txt");
             SystemLogging.SetupLogging();
             string savedSystem = File.ReadAllText(systemLog), savedError = File.ReadAllText(errorLog);
-            var savedLogging = ReadRaw("EnableLogging");
+            var saved = new SavedSettings();
             var mark = Guid.NewGuid().ToString("N");
             try
             {
@@ -140,7 +133,7 @@ namespace MELSAVEL.Tests.Foundations
             {
                 File.WriteAllText(systemLog, savedSystem);
                 File.WriteAllText(errorLog, savedError);
-                Restore("EnableLogging", savedLogging);
+                saved.Dispose();
             }
         }
     }
