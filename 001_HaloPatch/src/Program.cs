@@ -137,14 +137,19 @@ namespace HaloPatch
                 {
                     Log("Replace attempt " + attempt + " starting.");
 
-                    if (File.Exists(archiveExePath))
+                    // After a failed restore the archive is the only copy of the current exe, so
+                    // it is kept and stays the archive for this attempt.
+                    if (File.Exists(archiveExePath) && File.Exists(targetExePath))
                     {
                         File.Delete(archiveExePath);
                         Log("Deleted previous archive exe.");
                     }
 
-                    File.Move(targetExePath, archiveExePath);
-                    Log("Moved current exe to archive.");
+                    if (File.Exists(targetExePath))
+                    {
+                        File.Move(targetExePath, archiveExePath);
+                        Log("Moved current exe to archive.");
+                    }
 
                     try
                     {
