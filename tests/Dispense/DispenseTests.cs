@@ -73,7 +73,7 @@ namespace MELSAVEL.Tests.Dispense
 
             var result = DispenseQueries.checkDispenseConnection(provider);
 
-            Assert.False(result.IsConnected_Dispense);
+            Assert.Null(result.IsConnected_Dispense);   // the loading screen shows null as a failed check
             Assert.Null(result.IsConnected_POS);
             Assert.False(PHLocalSettings.dispenseConnected);
         }

@@ -96,9 +96,10 @@ namespace MELSAVEL.Suite.ViewModels
         _loadingWindow.Resources.MergedDictionaries.Add(Application.Current.Resources.MergedDictionaries[0]);
         loadingVM = new LoginLoadingViewModel(_loadingWindow, _backgroundWorker);
         _loadingWindow.DataContext = loadingVM;
-        // This handler is static and is added on every boot attempt, so repeated logins stack
-        // handlers that all point at the most recent loading view model.
-        LoginLoadingViewModel.LoadingStatusChanged += (process, success) => loadingVM.UpdateProperty(process, success);
+        // The event is static; the handler is taken off first, so a repeated boot attempt adds it
+        // only once, and it always reaches the most recent loading view model.
+        LoginLoadingViewModel.LoadingStatusChanged -= OnLoadingStatusChanged;
+        LoginLoadingViewModel.LoadingStatusChanged += OnLoadingStatusChanged;
         // The worker is started before the login window hides and the loading window shows, so
         // early status updates can reach the loading view model before it is visible.
         _backgroundWorker.RunWorkerAsync();
@@ -111,6 +112,8 @@ namespace MELSAVEL.Suite.ViewModels
         msgBox.Show(currentWindow, "Failed to start background process: " + ex.Message);
       }
     }
+    private void OnLoadingStatusChanged(LoadingProcess process, bool? success) => loadingVM.UpdateProperty(process, success);
+
     /// <summary>
     /// Runs on the UI thread once the boot work ends. On cancellation or error the whole
     /// application shuts down instead of returning to the login form.
@@ -303,8 +306,8 @@ namespace MELSAVEL.Suite.ViewModels
         UpdateLoadingStatus(LoadingProcess.DispenseConnectionCheck,dispenseCheckResp.IsConnected_Dispense);
         var checkDAA = DAAQueries.checkDAAConnection();
         checkBackgroundCancellation(e);
-        // The DAA step reports the POS flag from the dispense check; checkDAA is not used.
-        UpdateLoadingStatus(LoadingProcess.DAAConnectionCheck,dispenseCheckResp.IsConnected_POS);
+        // The loading screen shows null as a failed check.
+        UpdateLoadingStatus(LoadingProcess.DAAConnectionCheck,checkDAA ? true : (bool?)null);
         checkBackgroundCancellation(e);
         LoadingPhraseHelper.UpsertLoadingPhrases();
         AppLogger.Info("Initiating Apps");

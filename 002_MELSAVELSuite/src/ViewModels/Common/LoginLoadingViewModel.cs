@@ -189,8 +189,8 @@ namespace MELSAVEL.Suite.ViewModels.Common
         // (to Set the checkmarks)
         public void UpdateProperty(LoadingProcess curProcess, bool? success)
         {
-            // Nullable success is allowed, but every case except DAAConnectionCheck reads .Value,
-            // so passing null to them throws InvalidOperationException.
+            // Nullable success is allowed, but every case except the dispense and DAA checks reads
+            // .Value, so passing null to them throws InvalidOperationException.
             UpdLogger.Info($"Updating loading process: {curProcess}, Success: {success}");
             switch (curProcess)
             {
@@ -210,9 +210,7 @@ namespace MELSAVEL.Suite.ViewModels.Common
                     break;
 
                 case LoadingProcess.DispenseConnectionCheck:
-                    // Taking .Value here means a dispense failure cannot be recorded as null
-                    // through this method, even though the property accepts null.
-                    DispenseConnectionCheck = success.Value;
+                    DispenseConnectionCheck = success;
                     UpdLogger.Info($"Dispense connection check process: {success}");
                     break;
 
@@ -273,6 +271,8 @@ namespace MELSAVEL.Suite.ViewModels.Common
                 
                 case LoadingProcess.Completed:
                     Completed = success.Value;
+                    // The window closes after this step, so the phrases stop rotating here.
+                    StopLoadingTextTimer();
                     UpdLogger.Info($"Login process completed: {success}");
                     break;
                 
@@ -421,7 +421,7 @@ namespace MELSAVEL.Suite.ViewModels.Common
         public bool IsLoadingTerminalVerification => !_terminalVerification && _chemistDataRefresh;
 
         // We are not loading dispense connection while the terminal verification is not complete
-        public bool IsLoadingDispenseConnectionCheck => !_dispenseConnectionCheck.Value && _terminalVerification;
+        public bool IsLoadingDispenseConnectionCheck => _dispenseConnectionCheck == false && _terminalVerification;
 
         // Checks if something went wrong with the dispense connection check requiring the tick/ cross image to show
         public bool LoadingDispenseConnectionCheck_Issue => _dispenseConnectionCheck == null ;

@@ -1,8 +1,8 @@
 namespace MELSAVEL.Common.SharedUI.HelperClasses.Dispense
 {
     /// <summary>
-    /// IsConnected_Dispense is always true or false; IsConnected_POS is true or null (the loading
-    /// screen shows null as a failed check).
+    /// IsConnected_Dispense and IsConnected_POS are true or null (the loading screen shows null as
+    /// a failed check).
     /// </summary>
     public class DispenseConnectionResult
     {
@@ -11,7 +11,7 @@ namespace MELSAVEL.Common.SharedUI.HelperClasses.Dispense
 
         public DispenseConnectionResult(bool isConnectedDispense, bool isConnectedPOS)
         {
-            IsConnected_Dispense = isConnectedDispense;
+            IsConnected_Dispense = isConnectedDispense ? true : (bool?)null;
             IsConnected_POS = isConnectedPOS ? true : (bool?)null;
         }
     }
