@@ -313,6 +313,7 @@ namespace MELSAVEL.Suite.Services
                 PHSubWindows.DoclinkWindow = docLinkDashboard;
                 PHSubWindows.DoclinkWindow.DataContext = docLinkVM;
                 docLinkTile = new ApplicationTileViewModel(AppNames.DocLink, "Doclink", "Consults &", "/images/Icons/DocLink_Icon.png", () => PHSubWindows.DoclinkWindow ??= docLinkDashboard, DocLinkSettings.docLinkWarnings.SupportWarning, "Script Requests");
+                if (PHAppTiles.DocLink != null) DocLinkSettings.docLinkWarnings.SupportWarningUpdated -= PHAppTiles.DocLink.OnEventReceived_UpdateWarning;
                 PHAppTiles.DocLink = docLinkTile;
                 // act as singleton and reference one instance of settings across all windows
                 DocLinkSettings.docLinkWarnings.SupportWarningUpdated += PHAppTiles.DocLink.OnEventReceived_UpdateWarning;
@@ -371,6 +372,7 @@ namespace MELSAVEL.Suite.Services
                 // The initial warning count comes from the shared settings instance, which later
                 // updates through the event subscribed below.
                 haloTextTile = new ApplicationTileViewModel(AppNames.HaloText, "HaloText", "SMS System", "/images/Icons/HaloText_Icon.png", () => PHSubWindows.HaloTextWindow ??= haloTextDashboard, HaloPay.HaloTextSettings.current.SMSWarning);
+                if (PHAppTiles.HaloText != null) HaloPay.HaloTextSettings.current.SMSWarningUpdated -= PHAppTiles.HaloText.OnEventReceived_UpdateWarning;
                 PHAppTiles.HaloText = haloTextTile;
                 // act as singleton and reference one instance of settings across all windows
                 HaloPay.HaloTextSettings.current.SMSWarningUpdated += PHAppTiles.HaloText.OnEventReceived_UpdateWarning;
@@ -427,6 +429,7 @@ namespace MELSAVEL.Suite.Services
                 // The tile starts with the number of items waiting to be reconciled, and the
                 // ToReconcileUpdated event keeps it current.
                 haloPayTile = new ApplicationTileViewModel(AppNames.HaloPay, "HaloPay", "SMS Charging", "/images/Icons/HaloPay_Icon.png", () => PHSubWindows.HaloPayWindow ??= dashboard, HaloPay.HaloPaySettings.status.ToReconcile);
+                if (PHAppTiles.HaloPay != null) HaloPay.HaloPaySettings.status.ToReconcileUpdated -= PHAppTiles.HaloPay.OnEventReceived_UpdateWarning;
                 PHAppTiles.HaloPay = haloPayTile;
                 // act as singleton and reference one instance of settings across all windows
                 HaloPay.HaloPaySettings.status.ToReconcileUpdated += PHAppTiles.HaloPay.OnEventReceived_UpdateWarning;
@@ -469,9 +472,13 @@ namespace MELSAVEL.Suite.Services
             var webbitLiteVM = new WebbitLiteDashboardViewModel();
             WebbitLiteDashboard dashboard = null!;
             ApplicationTileViewModel webbitLiteTile = null!;
-            // Unlike the other modules, this view model is initialised on the UI thread; its
-            // progress updates call Dispatcher.Invoke from that same thread, and their sleeps
-            // block the UI.
+            // As in the other modules, the view model is initialised on the calling thread, so the
+            // pauses after its progress updates do not block the UI.
+            if (loadingVM != null)
+            {
+                webbitLiteVM.LoadingStepChanged += HandleLoadingStepChanged;
+            }
+            webbitLiteVM.Initialise();
             System.Windows.Application.Current.Dispatcher.Invoke(() =>
             {
                 // disposing any closed windows data contexts
@@ -481,18 +488,10 @@ namespace MELSAVEL.Suite.Services
                     dc?.Dispose();
                 }
 
-                if (loadingVM != null)
-                {
-                    webbitLiteVM.LoadingStepChanged += HandleLoadingStepChanged;
-                }
-                webbitLiteVM.Initialise();
-
                 dashboard = new WebbitLiteDashboard();
                 PHSubWindows.WebbitLiteWindow = dashboard;
                 PHSubWindows.WebbitLiteWindow.DataContext = webbitLiteVM;
-                // Unlike the other tiles, this factory builds a fresh dashboard with no
-                // DataContext instead of reusing the one created above.
-                webbitLiteTile = new ApplicationTileViewModel(AppNames.WebbitLite, "Webbit Lite", "Scan Websterpak", "/images/Icons/Webbit_Icon_Lite.png", () => PHSubWindows.WebbitLiteWindow ??= new WebbitLiteDashboard());
+                webbitLiteTile = new ApplicationTileViewModel(AppNames.WebbitLite, "Webbit Lite", "Scan Websterpak", "/images/Icons/Webbit_Icon_Lite.png", () => PHSubWindows.WebbitLiteWindow ??= dashboard);
                 PHAppTiles.WebbitLite = webbitLiteTile;
             });
 
@@ -567,6 +566,7 @@ namespace MELSAVEL.Suite.Services
                 dashboard = WebOrNative(PHSubWindows.MediDropWindow, AppNames.MediDrop, true, null);
                 PHSubWindows.MediDropWindow = dashboard;
                 mediDropTile = new ApplicationTileViewModel(AppNames.MediDrop, "Medidrop", "Deliveries", "/images/Icons/MediDrop_Icon.png", () => PHSubWindows.MediDropWindow ??= dashboard, MediDrop.MediDropSettings.Current.DriverChatWarning);
+                if (PHAppTiles.MediDrop != null) MediDrop.MediDropSettings.Current.DriverChatWarningUpdated -= PHAppTiles.MediDrop.OnEventReceived_UpdateWarning;
                 PHAppTiles.MediDrop = mediDropTile;
                 MediDrop.MediDropSettings.Current.DriverChatWarningUpdated += PHAppTiles.MediDrop.OnEventReceived_UpdateWarning;
             });
