@@ -297,11 +297,15 @@ namespace MELSAVEL.Suite.ViewModels.LRNRX
                 .ToList();
 
             // Add module columns
+            var columnNames = new Dictionary<LRNRXModuleResponse, string>();
             foreach (var module in appModules)
             {
-                // A missing title falls back to "Module <id>", for example "Module 42". DataTable
-                // throws DuplicateNameException if two modules end up with the same column name.
+                // A missing title falls back to "Module <id>", for example "Module 42". A name
+                // already taken gets a number, e.g. "Intro 2", since column names are unique.
                 string moduleTitle = module.Title ?? $"Module {module.LRNRXID}";
+                for (int n = 2; table.Columns.Contains(moduleTitle); n++)
+                    moduleTitle = (module.Title ?? $"Module {module.LRNRXID}") + $" {n}";
+                columnNames[module] = moduleTitle;
                 table.Columns.Add(moduleTitle, typeof(string));
                 table.Columns.Add($"{moduleTitle}_TooltipData", typeof(ModuleTooltipData));
             }
@@ -315,14 +319,13 @@ namespace MELSAVEL.Suite.ViewModels.LRNRX
 
                 foreach (var module in appModules)
                 {
-                    // This must produce the same name as the column created above, or the row
-                    // assignment throws.
-                    string moduleTitle = module.Title ?? $"Module {module.LRNRXID}";
+                    // The same name as the column created above, or the row assignment throws.
+                    string moduleTitle = columnNames[module];
                     double moduleProgress = GetModuleProgressForStaff(staff, module.LRNRXID);
                     row[moduleTitle] = $"{moduleProgress:F1}%";
 
                     // Add tooltip data for this module
-                    var tooltipData = GetModuleTooltipData(staff.staffName, module.LRNRXID);
+                    var tooltipData = GetModuleTooltipData(staff, module.LRNRXID);
                     row[$"{moduleTitle}_TooltipData"] = tooltipData;
 
                     if (tooltipData != null)
@@ -383,9 +386,8 @@ namespace MELSAVEL.Suite.ViewModels.LRNRX
         /// <summary>
         /// Returns null when the staff member, the module or the module's progress cannot be found.
         /// </summary>
-        public ModuleTooltipData GetModuleTooltipData(string staffName, int moduleId)
+        public ModuleTooltipData GetModuleTooltipData(LRNRXStaffProgressResponse staff, int moduleId)
         {
-            var staff = _staffProgress.FirstOrDefault(s => s.staffName == staffName);
             if (staff == null) return null;
 
             var module = _modules.FirstOrDefault(m => m.LRNRXID == moduleId);
