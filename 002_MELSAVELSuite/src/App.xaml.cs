@@ -161,6 +161,9 @@ namespace MELSAVEL.Suite
                 }
 
                 AppLogger.Info("Shutting down this instance.");
+                // Not owned here, so OnExit must not release it.
+                appMutex.Dispose();
+                appMutex = null;
                 Application.Current.Shutdown(); // Exit the new instance
 
                 return;
@@ -316,6 +319,7 @@ namespace MELSAVEL.Suite
                             PHSettings.displayedApp = selectedTile.AppName;
                             return;
                         }
+                        PHSettings.displayedApp = selectedTile.AppName;
                         DocLink.AppointmentLog page2 = new DocLink.AppointmentLog();
                         // Awaited before ShowDialog, so the log opens with its data already
                         // loaded.

@@ -1,6 +1,7 @@
 using MELSAVEL.Common.Interfaces;
 using MELSAVEL.Common.Settings;
 using System;
+using System.Linq;
 using System.Windows;
 
 namespace MELSAVEL.Suite.HelperClasses
@@ -17,24 +18,24 @@ namespace MELSAVEL.Suite.HelperClasses
 
             string themePath = $"pack://application:,,,/PH.Common.SharedUI;component/Styles/Themes/{whichTheme}.xaml";
 
-            // 2. Create the new ResourceDictionary
+            // 2. Create the new ResourceDictionary, on the UI thread that will use it
             ResourceDictionary newTheme = null;
             // A theme name with no matching XAML throws when Source is set, and the Default theme
             // is loaded in its place.
             try
             {
-                newTheme = new ResourceDictionary
+                newTheme = Application.Current.Dispatcher.Invoke(() => new ResourceDictionary
                 {
                     Source = new Uri(themePath, UriKind.Absolute)
-                };
+                });
             }
             catch (Exception)
             {
                 string defaultPath = $"pack://application:,,,/PH.Common.SharedUI;component/Styles/Themes/Default.xaml";
-                newTheme = new ResourceDictionary
+                newTheme = Application.Current.Dispatcher.Invoke(() => new ResourceDictionary
                 {
                     Source = new Uri(defaultPath, UriKind.Absolute)
-                };
+                });
             }
 
             // Merged dictionaries belong to the UI thread, so callers on other threads are
@@ -50,18 +51,25 @@ namespace MELSAVEL.Suite.HelperClasses
             // 5. Apply to Calnetec windows too
             if (PHSubWindows.CalnetecWindow != null)
             {
-                // Each call adds another dictionary to this window rather than replacing the last
-                // one, so its list grows with every theme change.
+                // The theme added by the last call is replaced, not kept beside the new one.
                 if (Application.Current.Dispatcher.CheckAccess())
                 {
-                    PHSubWindows.CalnetecWindow.Resources.MergedDictionaries.Add(newTheme);
+                    ReplaceWindowTheme(newTheme);
                 }
                 else
                 {
                     Application.Current.Dispatcher.Invoke(() =>
-                        PHSubWindows.CalnetecWindow.Resources.MergedDictionaries.Add(newTheme));
+                        ReplaceWindowTheme(newTheme));
                 }
             }
+        }
+
+        private void ReplaceWindowTheme(ResourceDictionary newTheme)
+        {
+            var dictionaries = PHSubWindows.CalnetecWindow.Resources.MergedDictionaries;
+            foreach (var oldTheme in dictionaries.Where(d => d.Source?.OriginalString.Contains("/Styles/Themes/") == true).ToList())
+                dictionaries.Remove(oldTheme);
+            dictionaries.Add(newTheme);
         }
 
         private void ReplaceMergedDictionary(ResourceDictionary newTheme)

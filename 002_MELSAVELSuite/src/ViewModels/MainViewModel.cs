@@ -535,17 +535,22 @@ namespace MELSAVEL.Suite.ViewModels
                 IsMultiStoreChanging = true;
 
                 AppLogger.Info($"Multi-store selection changed to account key: {SelectedAccountKey}");
+                var previousAccountKey = AccountContext.CurrentAccountKey;
+                var previousAccessToken = AccountContext.CurrentAccessToken;
                 AccountContext.SwitchActiveByKey(SelectedAccountKey);
                 AppLogger.Info($"Switched to chemist: {AccountContext.CurrentChemistName}");
 
                 AppLogger.Info("Refreshing API token for selected chemist...");
                 var refreshResult = CylaNexAPI.RefreshToken();
 
-                // On a failed token refresh the account switch has already happened, but apps,
-                // connection flags and the socket are left as they were.
+                // On a failed token refresh the previous store stays active, with its token, as its
+                // apps, connection flags and socket do, and the selector shows it again.
                 if (!refreshResult)
                 {
                     AppLogger.Error("Failed to refresh API token for selected chemist");
+                    AccountContext.SwitchActiveByKey(previousAccountKey);
+                    AccountContext.CurrentAccessToken = previousAccessToken;
+                    SelectedAccountKey = previousAccountKey;
                     NotificationManagerServices.Notifier.ErrorPH("Failed to authenticate with the selected chemist. Please try again.");
                     return;
                 }

@@ -151,9 +151,8 @@ namespace MELSAVEL.Suite.ViewModels
         {
             IsCapsLockOn = Keyboard.IsKeyToggled(Key.Capital);
 
-            // This handler is global to the input manager and is never removed, so it keeps this
-            // view model reachable after the window closes.
-            InputManager.Current.PostProcessInput += new ProcessInputEventHandler((sender, e) =>
+            // This handler is global to the input manager, so it is removed when the window closes.
+            ProcessInputEventHandler capsLockHandler = (sender, e) =>
             {
                 var InputEventArgs = e.StagingItem.Input as KeyboardEventArgs;
                 // Only Caps Lock key events update the state. The toggle is read back rather than
@@ -162,7 +161,9 @@ namespace MELSAVEL.Suite.ViewModels
                 {
                     IsCapsLockOn = Keyboard.IsKeyToggled(Key.Capital);
                 }
-            });
+            };
+            InputManager.Current.PostProcessInput += capsLockHandler;
+            currentWindow.Closed += (sender, e) => InputManager.Current.PostProcessInput -= capsLockHandler;
 
         }
 

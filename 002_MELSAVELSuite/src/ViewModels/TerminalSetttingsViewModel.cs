@@ -240,7 +240,7 @@ namespace MELSAVEL.Suite.ViewModels
         }
 
         /// <summary>
-        /// The log is cleared only when logging was off at open and switched on here. This happens
+        /// The log is cleared only when logging was off at open and is on at save. This happens
         /// before SaveSettings writes EnableLogging. The window closes only on success; after a
         /// failure it stays open with the user's choices kept.
         /// </summary>
@@ -248,7 +248,7 @@ namespace MELSAVEL.Suite.ViewModels
         {
             try
             {
-                if (_loggingWasToggledOn && _initialLogState == false)
+                if (_loggingWasToggledOn && _initialLogState == false && _togIsLogEnabled)
                 {
                     SystemLogging.ClearSystemLog();
                     _loggingWasToggledOn = false;
@@ -631,7 +631,7 @@ namespace MELSAVEL.Suite.ViewModels
                 return _togIsLogEnabled;
             }
             // Only a change from off to on sets the flag. Turning logging off again does not reset
-            // it, so Save still clears the log if logging was off at open and is back on at save.
+            // it; Save also checks that logging is on.
             set
             {
                 // Track if logging was toggled on

@@ -269,8 +269,8 @@ namespace MELSAVEL.Suite.ViewModels.Settings.Chemist_Profile
 
         private bool CheckPhone(string phone)
         {
-            // Exactly 10 characters are required, for example 0298765432; null would throw here.
-            if (phone.Length != 10)
+            // Exactly 10 characters are required, for example 0298765432; no number gets the same warning.
+            if (phone?.Length != 10)
             {
                 msgBox.Show(curWindow, "Please check your phone number" + Environment.NewLine + Environment.NewLine + "Land lines should also include area code", MessageBoxButton.OK, false, "");
                 return false;
